@@ -1,0 +1,9 @@
+namespace OrmCodeGenerator
+{
+    public enum DriverType
+    {
+        ODBC = 1,
+        OLEDB = 2,
+        SQLNativeClient = 3
+    }
+}

@@ -1,0 +1,683 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Data;
+using System.Windows.Forms;
+using System.IO;
+
+namespace OrmCodeGenerator
+{   
+    /// <summary>
+    /// NHibernate Persistent class generation.
+    /// </summary>
+    public partial class GenerateNHibernate:GenerateBase
+    {
+
+        #region Custom options
+
+        /// <summary>
+        /// is lazy initializing
+        /// </summary>
+        private bool M_LazyInitialing = false;
+
+        /// <summary>
+        /// Is ralation mapping
+        /// </summary>
+        private bool M_RalationMapping = false;
+
+        /// <summary>
+        /// Is dynamic update
+        /// </summary>
+        private bool M_DynamicUpdate = false;
+
+        /// <summary>
+        ///  Toggle the attribute has been generated in App_Code folder which default is the Code folder.
+        /// </summary>
+        private bool M_AppCode = false;
+       #endregion
+
+
+        /// <summary>
+        /// Create Persistent class for MSSql System with relation mapping
+        /// </summary>
+        private void VB_MSqlRelation2000_2005()
+        {
+            this.updateUi("Persistent classes generating begin", 15);
+            for (int j = 0; j < TablesAL.Count; j++) //取出所有要的datatable
+            {
+
+                string TableName = TablesAL[j].ToString();
+
+                DataTable dtClass = null;
+                dtClass = DataMarket.GetColumnsForTable(TableName);
+
+
+                this.updateUi("Generating " + TableName + " Persistent classes begin", 0);
+                StreamWriter t_sw;
+                if (AppCode)
+                {
+                    t_sw = new StreamWriter(OutPutFolderPath + "\\App_Code\\" + ClassNamePrefixion + TableName + ".cs", false, Encoding.GetEncoding("utf-8"));
+                }
+                else
+                {
+                    t_sw = new StreamWriter(OutPutFolderPath + "\\" + ClassNamePrefixion + TableName + ".cs", false, Encoding.GetEncoding("utf-8"));
+                }
+
+                #region 头
+                ////Import 声明
+                t_sw.WriteLine("Imports System");
+                t_sw.WriteLine("Imports System.Collections");
+                t_sw.WriteLine("");
+                if (NameSpace != "")
+                {
+                    t_sw.WriteLine("Namespace " + NameSpace);
+                    t_sw.WriteLine("");
+                }
+
+
+                ///类注释
+                t_sw.WriteLine("   '功能描述    :    ");
+                t_sw.WriteLine("   '开发者      :    ");
+                t_sw.WriteLine("   '建立时间    :    " + DateTime.Now.ToString());
+                t_sw.WriteLine("   '修订描述    :    ");
+                t_sw.WriteLine("   '进度描述    :    ");
+                t_sw.WriteLine("   '版本号      :    1.0");
+                t_sw.WriteLine("   '最后修改时间:    " + DateTime.Now.ToString());
+                t_sw.WriteLine("   '");
+
+                t_sw.WriteLine("   'Function Description :    ");
+                t_sw.WriteLine("   'Developer                :    ");
+                t_sw.WriteLine("   'Builded Date:    " + DateTime.Now.ToString());
+                t_sw.WriteLine("   'Revision Description :    ");
+                t_sw.WriteLine("   'Progress Description :    ");
+                t_sw.WriteLine("   'Version Number        :    1.0");
+                t_sw.WriteLine("   'Last Modify Date     :    " + DateTime.Now.ToString());
+                //记录集类名
+                t_sw.WriteLine("   public class " + ClassNamePrefixion + TableName);
+                t_sw.WriteLine("   ");
+                #endregion
+
+                #region 构造函数
+                this.updateUi("Generating Structure function begin", 0);
+                t_sw.WriteLine("      #Region \"构造函数\"");
+                //无参数构造函数
+                t_sw.WriteLine("      public sub New() ");
+                t_sw.WriteLine("      ");
+                t_sw.WriteLine("      End Sub");
+                t_sw.WriteLine("");
+
+                //建立有参数的构造函数拼接字符串
+                StringBuilder sbColValues = new StringBuilder();
+                sbColValues.Append("      public sub New(");
+
+                int val_PK = 0;
+                DataRow drClass;
+                for (val_PK = 0; val_PK < dtClass.Rows.Count; val_PK++)
+                {
+                    drClass = dtClass.Rows[val_PK];
+                    switch (drClass["ColumnType"].ToString().ToLower())
+                    {
+                        case ("int"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer");
+                            }
+                            break;
+                        case ("bigint"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer");
+                            }
+                            break;
+                        case ("smallint"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer");
+                            }
+                            break;
+                        case ("smallmoney"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal");
+                            }
+                            break;
+                        case ("money"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal");
+                            }
+                            break;
+                        case ("numeric"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal");
+                            }
+                            break;
+                        case ("decimal"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal");
+                            }
+                            break;
+                        case ("float"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Double,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Double");
+                            }
+                            break;
+                        case ("real"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Single,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Single");
+                            }
+                            break;
+                        case ("smalldatetime"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date");
+                            }
+                            break;
+                        case ("datetime"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date");
+                            }
+                            break;
+                        case ("timestamp"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date");
+                            }
+                            break;
+                        case ("char"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String");
+                            }
+                            break;
+                        case ("text"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String");
+                            }
+                            break;
+                        case ("varchar"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String");
+                            }
+                            break;
+                        case ("nchar"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String");
+                            }
+                            break;
+                        case ("ntext"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String");
+                            }
+                            break;
+                        case ("nvarchar"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String");
+                            }
+                            break;
+                        case ("binary"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte()");
+                            }
+                            break;
+                        case ("varbinary"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte()");
+                            }
+                            break;
+                        case ("image"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte()");
+                            }
+                            break;
+                        case ("bit"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Boolean,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Boolean");
+                            }
+                            break;
+                        case ("variant"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Object,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Object");
+                            }
+                            break;
+                        case ("uniqueidentifier"):
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Guid,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Guid");
+                            }
+                            break;
+                    }
+                }
+                sbColValues.Append(")");
+                t_sw.WriteLine(sbColValues.ToString());
+                sbColValues = null;
+                t_sw.WriteLine("");
+
+                //set all default value
+                foreach (DataRow drT2 in dtClass.Rows)
+                {
+                    t_sw.WriteLine("         Me." + MemberVariablePrefixion + drT2["ColumnName"].ToString() + "=" + drT2["ColumnName"].ToString());
+                }
+                t_sw.WriteLine("      End Sub");
+                t_sw.WriteLine("      #End Region");
+                t_sw.WriteLine("");
+                this.updateUi("Generating Structure function finished", 0);
+                #endregion
+
+                //Find ParentTable
+                DataTable dtTableFK = DataMarket.GetTableFK(TableName);
+
+                #region 成员
+                this.updateUi("Generating class member begin", 0);
+                //生成成员
+                t_sw.WriteLine("      #Region \"成员\"");
+                //关联表
+                Boolean find1 = false;
+                foreach (DataRow drT3 in DataMarket.GetTableFK().Rows)
+                {
+                    if (TableName.ToLower() == drT3["ParentTableName"].ToString().ToLower())
+                    {
+                        t_sw.WriteLine("      protected " + MemberVariablePrefixion + drT3["TableName"].ToString() + " As IList");
+                    }
+                }
+
+                //本表
+                foreach (DataRow drT2 in dtClass.Rows)
+                {
+                    find1 = false;
+                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    {
+                        if (drT2["ColumnName"].ToString().ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        {
+                            find1 = true;
+                            t_sw.WriteLine("      protected " + MemberVariablePrefixion + drT3["ParentTableName"].ToString() + " As " + ClassNamePrefixion + drT3["ParentTableName"].ToString());
+                            break;
+                        }
+                    }
+
+                    if (find1 == false)
+                    {
+                        switch (drT2["ColumnType"].ToString().ToLower())
+                        {
+                            case ("int"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
+                                break;
+                            case ("bigint"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
+                                break;
+                            case ("smallint"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
+                                break;
+                            case ("smallmoney"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                break;
+                            case ("money"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                break;
+                            case ("numeric"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                break;
+                            case ("decimal"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                break;
+                            case ("float"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Double");
+                                break;
+                            case ("real"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Single");
+                                break;
+                            case ("smalldatetime"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Date");
+                                break;
+                            case ("datetime"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Date");
+                                break;
+                            case ("timestamp"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Date");
+                                break;
+                            case ("char"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                break;
+                            case ("text"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                break;
+                            case ("varchar"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                break;
+                            case ("nchar"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                break;
+                            case ("ntext"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                break;
+                            case ("nvarchar"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                break;
+                            case ("binary"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
+                                break;
+                            case ("varbinary"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
+                                break;
+                            case ("image"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
+                                break;
+                            case ("bit"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Boolean");
+                                break;
+                            case ("variant"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Object");
+                                break;
+                            case ("uniqueidentifier"):
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Guid");
+                                break;
+                        }
+                    }
+                }
+
+
+                t_sw.WriteLine("      #End Region");
+                t_sw.WriteLine("");
+                t_sw.WriteLine("");
+                this.updateUi("Generating class member finished", 0);
+                #endregion
+
+                #region 属性
+                t_sw.WriteLine("      #Region \"属性\"");
+                this.updateUi("Generating class attribute begin", 0);
+
+                string strOverridable = string.Empty;
+                if (LazyInitializing)
+                {
+                    strOverridable = " Overridable ";
+                }
+                else
+                {
+                    strOverridable = " ";
+                }
+
+                foreach (DataRow drT2 in dtClass.Rows)
+                {
+                    find1 = false;
+                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    {
+                        if (drT2["ColumnName"].ToString().ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        {
+                            find1 = true;
+                            t_sw.WriteLine("      public " + strOverridable + " Property " + drT3["ParentTableName"].ToString() + "() As " + ClassNamePrefixion + drT3["ParentTableName"].ToString());
+                            t_sw.WriteLine("         Get");
+                            t_sw.WriteLine("                return " + MemberVariablePrefixion + drT3["ParentTableName"].ToString());
+                            t_sw.WriteLine("         End Get");
+                            t_sw.WriteLine("         Set(ByVal value As " + ClassNamePrefixion + drT3["ParentTableName"].ToString() + ")");
+                            t_sw.WriteLine("                " + MemberVariablePrefixion + drT3["ParentTableName"].ToString() + " = value ");
+                            t_sw.WriteLine("         End Set");
+                            t_sw.WriteLine("      End Property");
+                            t_sw.WriteLine("");
+                            break;
+                        }
+                    }
+
+                    if (find1 == false)
+                    {
+                        //存放类型
+                        string cst_type = string.Empty;
+
+                        switch (drT2["ColumnType"].ToString().ToLower())
+                        {
+                            case ("int"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Integer");
+                                cst_type = "Integer";
+                                break;
+                            case ("bigint"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Integer");
+                                cst_type = "Integer";
+                                break;
+                            case ("smallint"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Integer");
+                                cst_type = "Integer";
+                                break;
+                            case ("smallmoney"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                cst_type = "Decimal";
+                                break;
+                            case ("money"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                cst_type = "Decimal";
+                                break;
+                            case ("numeric"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                cst_type = "Decimal";
+                                break;
+                            case ("decimal"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                cst_type = "Decimal";
+                                break;
+                            case ("float"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Double");
+                                cst_type = "Double";
+                                break;
+                            case ("real"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Single");
+                                cst_type = "Single";
+                                break;
+                            case ("smalldatetime"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Date");
+                                cst_type = "Date";
+                                break;
+                            case ("datetime"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Date");
+                                cst_type = "Date";
+                                break;
+                            case ("timestamp"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Date");
+                                cst_type = "Date";
+                                break;
+                            case ("char"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                cst_type = "String";
+                                break;
+                            case ("text"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                cst_type = "String";
+                                break;
+                            case ("varchar"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                cst_type = "String";
+                                break;
+                            case ("nchar"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                cst_type = "String";
+                                break;
+                            case ("ntext"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                cst_type = "String";
+                                break;
+                            case ("nvarchar"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                cst_type = "String";
+                                break;
+                            case ("binary"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                cst_type = "Byte ()";
+                                break;
+                            case ("varbinary"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                cst_type = "Byte ()";
+                                break;
+                            case ("image"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                cst_type = "Byte ()";
+                                break;
+                            case ("bit"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Boolean");
+                                cst_type = "Boolean";
+                                break;
+                            case ("variant"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Object");
+                                cst_type = "Object";
+                                break;
+                            case ("uniqueidentifier"):
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Guid");
+                                cst_type = "Guid";
+                                break;
+                        }
+                        t_sw.WriteLine("        Get");
+                        t_sw.WriteLine("            return " + MemberVariablePrefixion + drT2["ColumnName"].ToString());
+                        t_sw.WriteLine("        End Get");
+                        t_sw.WriteLine("        Set(ByVal value As " + cst_type + ")");
+                        t_sw.WriteLine("            " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " = value ");
+                        t_sw.WriteLine("        End Set");
+                        t_sw.WriteLine("      End Property");
+                        t_sw.WriteLine("");
+
+                    }
+                }
+
+                //生成关联映射
+                foreach (DataRow drT3 in DataMarket.GetTableFK().Rows)
+                {
+                    if (TableName.ToLower() == drT3["ParentTableName"].ToString().ToLower())
+                    {
+                        t_sw.WriteLine("      public IList " + drT3["TableName"].ToString());
+                        t_sw.WriteLine("      {");
+                        t_sw.WriteLine("         get {  return " + MemberVariablePrefixion + drT3["TableName"].ToString() + "; }");
+                        t_sw.WriteLine("         set {  " + MemberVariablePrefixion + drT3["TableName"].ToString() + " = value; }");
+                        t_sw.WriteLine("      }");
+                        t_sw.WriteLine("");
+                    }
+                }
+
+                t_sw.WriteLine("      #endregion");
+                t_sw.WriteLine("");
+                //end class file
+                t_sw.WriteLine("   }");
+                ///end NameSpace
+                if (NameSpace != "") t_sw.WriteLine("End Namespace");
+                #endregion
+                this.updateUi("Generating class attribute finished", 0);
+                this.updateUi("Generating " + TableName + " Persistent classes finished", 0);
+
+                t_sw.Flush();
+                t_sw.Close();
+                t_sw.Dispose();
+            }
+            this.updateUi("Persistent classes generating finished", 60);
+        }
+
+
+
+        public delegate void UpDateUI(string inf, int key);
+        private UpDateUI M_updateUi = null;
+    }
+}

@@ -1,0 +1,364 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+namespace OrmCodeGenerator
+{
+    public partial class GenerateNHibernate:GenerateBase 
+    {
+        public void  GenerateXMLforMSSqlRelation()
+        {
+            #region 生成XML Mapping文件
+            updateUi("XML Mapping files writing ", 62);
+            for (int i = 0; i < TablesAL.Count; i++)
+            {
+                string TableName = TablesAL[i].ToString();
+                StreamWriter DaoInterface;
+                // Get Table Structure
+                DataTable tblSchema;
+                if (AppCode)
+                {
+                     DaoInterface = new StreamWriter(OutPutFolderPath + "\\App_Code\\HBMXML\\" + ClassNamePrefixion + TableName + ".hbm.xml");
+                }
+                else
+                {
+                    DaoInterface = new StreamWriter(OutPutFolderPath + "\\HBMXML\\" + ClassNamePrefixion + TableName + ".hbm.xml");
+                }
+                tblSchema = null;
+                DaoInterface.WriteLine ("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
+                if (LazyInitializing)
+                {
+                    DaoInterface.WriteLine("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"true\">");
+                }
+                else
+                {
+                    DaoInterface.WriteLine("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"false\">");
+                }
+                string strDyanmicUpdate = "";
+                if (DynamicUpdate)
+                { strDyanmicUpdate = "dynamic-update=\"true\""; }
+                DaoInterface.WriteLine("<class name=\""+NameSpace+"."+this.ClassNamePrefixion+TableName+", "+this.AssemblyName+"\" table=\""+TableName+"\" "+strDyanmicUpdate+">");
+                 tblSchema = DataMarket.GetColumnsForTable(TableName);
+                DataTable tblSchemaPK = DataMarket.GetTablePK(TableName);
+                #region 写属性
+                if (tblSchemaPK.Rows.Count > 0)
+                {
+                    if (tblSchemaPK.Rows.Count == 1)
+                    {
+                        DaoInterface.WriteLine("<id name=\""+tblSchemaPK.Rows[0]["Column_Name"].ToString()+"\" column=\""+ tblSchemaPK.Rows[0]["Column_Name"].ToString() +"\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">");
+                        DaoInterface.WriteLine("   <generator class=\"native\" />");
+                        DaoInterface.WriteLine("</id>");
+                    }
+                    else if (tblSchemaPK.Rows.Count > 1)
+                    {
+                        #region 创建复合主键
+                        for (int nPK = 0; nPK < tblSchemaPK.Rows.Count; nPK++)
+                        {
+                            if (nPK == 0)
+                            {
+                                DaoInterface.WriteLine("<id name=\"" + tblSchemaPK.Rows[0]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[0]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"4\" unsaved-value=\"0\">");
+                                DaoInterface.WriteLine("   <generator class=\"native\" />");
+                                DaoInterface.WriteLine("</id>");
+                                DaoInterface.WriteLine("<composite-id>");
+                            }
+                            else
+                            {
+                                if (tblSchema.Rows.Count == 1)
+                                {
+
+                                    switch (tblSchema.Rows[0]["ColumnName"].ToString().ToLower())
+                                    {
+
+                                        case "int":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+                                        case "tinyint":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+                                        case "smallint":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+
+                                        case "bigint":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int64\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+                                        case "char":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+                                        case "varchar":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+                                        case "nchar":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+                                        case "nvarchar":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            break;
+                                        case "datetime":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
+                                            break;
+                                        case "smalldatetime":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
+
+                                            break;
+                                        case "money":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+
+                                            break;
+                                        case "decimal":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+
+                                            break;
+                                        case "smallmoney":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+
+                                            break;
+                                        case "bit":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Boolean\" />");
+
+                                            break;
+                                        case "uniqueidentifier":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Guid\" length=\"30\" />");
+
+                                            break;
+                                        case "text":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" />");
+
+                                            break;
+                                        case "ntext":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" />");
+
+                                            break;
+                                        case "numeric":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+
+                                            break;
+                                        case "binary":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+
+                                            break;
+                                        case "float":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Double\" />");
+
+                                            break;
+                                        case "image":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+
+                                            break;
+                                        case "real":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Single\" />");
+
+                                            break;
+                                        case "sql_variant":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Object \" />");
+
+                                            break;
+                                        case "timestamp":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+
+                                            break;
+                                        case "varbinary":
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+
+                                            break;
+                                        default:
+                                            break;
+                                    }
+                                }
+                            }
+                        }
+                        DaoInterface.WriteLine("</composite-id>");
+                        #endregion
+
+                    }
+                }
+                DataTable FKDataTable = null;
+                FKDataTable = DataMarket.GetTableFK(TableName);
+                bool checkpk = false;
+                bool checkfk = false;
+                foreach (DataRow drrow in tblSchema.Rows)
+                {
+                    checkpk = false;
+                    foreach (DataRow drrowpk in tblSchemaPK.Rows)
+                    {
+                      
+                        if (drrow["ColumnName"].ToString().ToLower() == drrowpk["Column_Name"].ToString().ToLower())
+                        {
+                            
+                            checkpk = true;
+                            break;
+
+                        }
+                    }
+                    if (checkpk)
+                    { }
+                    else
+                    {
+                       
+                         checkfk = false;
+                        foreach (DataRow drowFK in FKDataTable.Rows)
+                        {
+                            if (drrow["ColumnName"].ToString().ToLower() == drowFK["ColumnName"].ToString().ToLower())
+                            {
+                                checkfk = true;
+                                break;
+
+                            }
+                        }
+                        if (checkfk)
+                        {
+                            continue;
+                        }
+
+                        switch (drrow["ColumnType"].ToString().ToLower())
+                        {
+                            case "int":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+                            case "tinyint":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+                            case "smallint":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+
+                            case "bigint":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int64\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+                            case "char":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+                            case "varchar":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+                            case "nchar":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+                            case "nvarchar":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+
+                                break;
+                            case "datetime":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"DateTime\" />");
+
+                                break;
+                            case "smalldatetime":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"DateTime\" />");
+
+                                break;
+                            case "money":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+
+                                break;
+                            case "decimal":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+
+                                break;
+                            case "smallmoney":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+
+                                break;
+                            case "bit":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Boolean\" />");
+
+                                break;
+                            case "uniqueidentifier":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Guid\" length=\"30\" />");
+
+                                break;
+                            case "text":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" />");
+
+                                break;
+                            case "ntext":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" />");
+
+                                break;
+                            case "numeric":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+
+                                break;
+                            case "binary":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+
+                                break;
+                            case "float":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Double\" />");
+
+                                break;
+                            case "image":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+
+                                break;
+                            case "real":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Single\" />");
+
+                                break;
+                            case "sql_variant":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Object \" />");
+
+                                break;
+                            case "timestamp":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+
+                                break;
+                            case "varbinary":
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                }
+                #endregion
+                #region 写关系
+                //ManyToOne
+                foreach (DataRow drrow in FKDataTable.Rows)
+                {
+
+
+                    DaoInterface.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + NameSpace + "." + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\">");
+                    DaoInterface.WriteLine("<column name=\"" + drrow["RColumnName"].ToString() + "\" length=\"30\" /> ");
+                    DaoInterface.WriteLine("</many-to-one>");
+
+                }
+                foreach (DataRow drrow in DataMarket.TableDataSet.Tables[2].Rows)
+                {
+                    if (TableName.ToLower() == drrow["ParentTableName"].ToString().ToLower())
+                    {
+                        DaoInterface.WriteLine("<bag name=\"" + drrow["TableName"].ToString() + "\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">");
+                        DaoInterface.WriteLine("<key column=\"" + drrow["ColumnName"].ToString() + "\" />");
+                        DaoInterface.WriteLine("<one-to-many class=\"" + NameSpace + "." + ClassNamePrefixion + drrow["TableName"].ToString() + ", " + this.AssemblyName + "\" /> ");
+                        DaoInterface.WriteLine("</bag>");
+                    }
+                }
+                #endregion
+                DaoInterface.WriteLine("</class>");
+                DaoInterface.WriteLine("");
+                DaoInterface.WriteLine("</hibernate-mapping>");
+
+
+                DaoInterface.Flush();
+                DaoInterface.Close();
+                DaoInterface.Dispose();
+
+
+
+
+            }
+            updateUi("XML Mapping files writing finished", 100);
+
+            #endregion
+        }
+
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace OrmCodeGenerator
+{
+    public enum LoginType
+    {
+        WindowsAuthentication = 1,
+        SQLServerAuthentication = 2
+    }
+}
