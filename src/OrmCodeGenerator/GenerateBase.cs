@@ -203,7 +203,7 @@ namespace OrmCodeGenerator
                                 // Opening and then closing only proves the server is reachable; an
                                 // exception from the constructor (a malformed string) or from Open
                                 // is caught and turned into false.
-                                m_oledbconn = new OleDbConnection(ReturnConnectionString());
+                                m_oledbconn = new OleDbConnection(ConnectionString = ReturnConnectionString());
                                 m_oledbconn.Open();
                                 m_oledbconn.Close();
                                 return true;
@@ -227,7 +227,7 @@ namespace OrmCodeGenerator
                             driverType = DriverType.SQLNativeClient;
                             try
                             {
-                                m_sqlconn = new SqlConnection(ReturnConnectionString());
+                                m_sqlconn = new SqlConnection(ConnectionString = ReturnConnectionString());
                                 m_sqlconn.Open();
                                 m_sqlconn.Close();
                                 return true;
@@ -247,7 +247,7 @@ namespace OrmCodeGenerator
                             driverType = DriverType.SQLNativeClient;
                              try
                              {
-                                 m_sqlconn = new SqlConnection(ReturnConnectionString());
+                                 m_sqlconn = new SqlConnection(ConnectionString = ReturnConnectionString());
                                  m_sqlconn.Open();
                                  m_sqlconn.Close();
                                  return true;
@@ -263,7 +263,7 @@ namespace OrmCodeGenerator
                             driverType = DriverType.SQLNativeClient;
                              try
                              {
-                                 m_oracleconn = new OracleConnection(ReturnConnectionString());
+                                 m_oracleconn = new OracleConnection(ConnectionString = ReturnConnectionString());
                                  m_oracleconn.Open();
                                  m_oracleconn.Close();
                                  return true;

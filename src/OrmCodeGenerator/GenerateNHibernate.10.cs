@@ -56,11 +56,11 @@ namespace OrmCodeGenerator
                 StreamWriter t_sw;
                 if (AppCode)
                 {
-                    t_sw = new StreamWriter(OutPutFolderPath + "\\App_Code\\" + ClassNamePrefixion + TableName + ".cs", false, Encoding.GetEncoding("utf-8"));
+                    t_sw = new StreamWriter(OutPutFolderPath + "\\App_Code\\" + ClassNamePrefixion + TableName + ".vb", false, Encoding.GetEncoding("utf-8"));
                 }
                 else
                 {
-                    t_sw = new StreamWriter(OutPutFolderPath + "\\" + ClassNamePrefixion + TableName + ".cs", false, Encoding.GetEncoding("utf-8"));
+                    t_sw = new StreamWriter(OutPutFolderPath + "\\" + ClassNamePrefixion + TableName + ".vb", false, Encoding.GetEncoding("utf-8"));
                 }
 
                 #region 头

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Data.OracleClient;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using DevComponents.DotNetBar;
 
 namespace OrmCodeGenerator
 {
@@ -253,6 +252,11 @@ namespace OrmCodeGenerator
                         XmlGenterforOracle();
                     }
                 }
+            }
+            else if (this.codeType == CodeType.VBDotNET && (this.serverType == ServerType.MSSQL2000 || this.serverType == ServerType.MSSQL2005))
+            {
+                VB_MSqlRelation2000_2005();
+                GenerateXMLforMSSqlRelation();
             }
         }
 
