@@ -649,19 +649,22 @@ namespace OrmCodeGenerator
                 {
                     if (TableName.ToLower() == drT3["ParentTableName"].ToString().ToLower())
                     {
-                        t_sw.WriteLine("      public IList " + drT3["TableName"].ToString());
-                        t_sw.WriteLine("      {");
-                        t_sw.WriteLine("         get {  return " + MemberVariablePrefixion + drT3["TableName"].ToString() + "; }");
-                        t_sw.WriteLine("         set {  " + MemberVariablePrefixion + drT3["TableName"].ToString() + " = value; }");
-                        t_sw.WriteLine("      }");
+                        t_sw.WriteLine("      public Property " + drT3["TableName"].ToString() + "() As IList");
+                        t_sw.WriteLine("         Get");
+                        t_sw.WriteLine("                return " + MemberVariablePrefixion + drT3["TableName"].ToString());
+                        t_sw.WriteLine("         End Get");
+                        t_sw.WriteLine("         Set(ByVal value As IList)");
+                        t_sw.WriteLine("                " + MemberVariablePrefixion + drT3["TableName"].ToString() + " = value ");
+                        t_sw.WriteLine("         End Set");
+                        t_sw.WriteLine("      End Property");
                         t_sw.WriteLine("");
                     }
                 }
 
-                t_sw.WriteLine("      #endregion");
+                t_sw.WriteLine("      #End Region");
                 t_sw.WriteLine("");
                 //end class file
-                t_sw.WriteLine("   }");
+                t_sw.WriteLine("   End Class");
                 ///end NameSpace
                 if (NameSpace != "") t_sw.WriteLine("End Namespace");
                 #endregion
