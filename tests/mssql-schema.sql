@@ -1,0 +1,46 @@
+-- The schema the SQL Server tests read through the stand-in (database orm_mssql_test, as orm).
+DROP VIEW IF EXISTS customer_orders;
+DROP TABLE IF EXISTS order_line, orders, product, customer;
+
+CREATE TABLE customer (
+    customer_id serial PRIMARY KEY,
+    name varchar(50) NOT NULL,
+    email varchar(100),
+    joined timestamp DEFAULT now(),
+    active bool DEFAULT true
+);
+COMMENT ON TABLE customer IS 'People who buy';
+COMMENT ON COLUMN customer.name IS 'Full name';
+
+CREATE TABLE product (
+    product_id int PRIMARY KEY,
+    code char(8),
+    title text,
+    price numeric(10, 2),
+    weight float8,
+    rating real,
+    stock bigint,
+    photo bytea,
+    guid uuid
+);
+
+CREATE TABLE orders (
+    order_id int PRIMARY KEY,
+    customer_id int NOT NULL REFERENCES customer,
+    total money
+);
+
+CREATE TABLE order_line (
+    order_id int REFERENCES orders,
+    product_id int REFERENCES product,
+    quantity smallint DEFAULT 1,
+    PRIMARY KEY (order_id, product_id)
+);
+
+CREATE VIEW customer_orders AS
+    SELECT c.name, o.order_id FROM customer c JOIN orders o ON o.customer_id = c.customer_id;
+
+INSERT INTO customer (name, email, joined, active) VALUES ('Ann', NULL, '2020-02-29 13:45:10.5', true);
+INSERT INTO product VALUES (7, 'AB-1', 'Lamp', -1234.56, 2.5, 4.5, 9000000000, '\x0102', '6f1c2a3e-0000-4000-8000-00000000abcd');
+INSERT INTO orders VALUES (1, 1, 12.34);
+INSERT INTO order_line VALUES (1, 7, 3);
