@@ -12,7 +12,7 @@ pg_ctlcluster 15 main start 2>/dev/null || true
 until pg_isready -q -h localhost; do sleep 1; done
 su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
 SELECT 'CREATE ROLE orm LOGIN PASSWORD ''orm''' WHERE NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname = 'orm') \gexec
-SELECT 'CREATE DATABASE ' || d || ' OWNER orm' FROM unnest(ARRAY['orm_mssql_test', 'orm_oracle_test', 'orm_example']) d
+SELECT 'CREATE DATABASE ' || d || ' OWNER orm' FROM unnest(ARRAY['orm_mssql_test', 'orm_oracle_test', 'orm_example', 'orm_example_oracle']) d
  WHERE NOT EXISTS (SELECT 1 FROM pg_database WHERE datname = d) \gexec
 SQL
 dotnet test tests/OrmCodeGenerator.Tests
