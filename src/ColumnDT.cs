@@ -5,6 +5,5 @@ namespace OrmCodeGenerator
 {
     public class ColumnDT
     {
-        public ColumnDT(){}
     }
 }
