@@ -7,7 +7,8 @@ CREATE TABLE customer (
     name varchar(50) NOT NULL,
     email varchar(100),
     joined timestamp DEFAULT now(),
-    active bool DEFAULT true
+    active bool DEFAULT true,
+    born date
 );
 COMMENT ON TABLE customer IS 'People who buy';
 COMMENT ON COLUMN customer.name IS 'Full name';

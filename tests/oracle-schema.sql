@@ -15,7 +15,8 @@ CREATE TABLE emp (
     notes text,
     photo bytea,
     rating double precision,
-    hired timestamp);
+    hired timestamp,
+    active boolean);
 CREATE TABLE emp_skill (
     emp_id integer CONSTRAINT fk_skill_emp REFERENCES emp,
     skill_code varchar(10),

@@ -5,15 +5,15 @@ CREATE SCHEMA IF NOT EXISTS sys;
 CREATE SCHEMA IF NOT EXISTS dbo;
 
 -- SQL Server's type names and xtype numbers; pgname is the PostgreSQL type each one stands for.
--- sysname has nvarchar's xtype, as in SQL Server; no PostgreSQL type maps to nvarchar, so no user
--- column joins to it.
+-- timestamptz is read as timestamp: SQL Server 2000/2005 have no zoned type. sysname has nvarchar's
+-- xtype, as in SQL Server; no PostgreSQL type maps to nvarchar, so no user column joins to it.
 CREATE OR REPLACE VIEW sys.systypes AS
 SELECT t.name::text AS name, t.xtype::smallint AS xtype, t.pgname::name AS pgname
 FROM (VALUES ('int', 56, 'int4'), ('smallint', 52, 'int2'), ('bigint', 127, 'int8'),
     ('decimal', 106, 'numeric'), ('real', 59, 'float4'), ('float', 62, 'float8'),
     ('money', 60, 'money'), ('bit', 104, 'bool'), ('char', 175, 'bpchar'),
     ('varchar', 167, 'varchar'), ('text', 35, 'text'), ('varbinary', 165, 'bytea'),
-    ('datetime', 61, 'timestamp'), ('uniqueidentifier', 36, 'uuid'), ('sysname', 231, NULL))
+    ('datetime', 61, 'timestamp'), ('smalldatetime', 58, 'date'), ('uniqueidentifier', 36, 'uuid'), ('sysname', 231, NULL))
     AS t(name, xtype, pgname);
 
 -- The user's tables ('U'), views ('V'), foreign keys ('F') and primary keys ('PK'): everything
@@ -51,7 +51,7 @@ SELECT a.attname::text AS name, a.attrelid::int AS id, tp.xtype,
 FROM pg_attribute a
 JOIN sys.sysobjects o ON o.id = a.attrelid::int AND o.type IN ('U', 'V')
 JOIN pg_type t ON t.oid = a.atttypid
-LEFT JOIN sys.systypes tp ON tp.pgname = t.typname
+LEFT JOIN sys.systypes tp ON tp.pgname = (CASE t.typname WHEN 'timestamptz' THEN 'timestamp' ELSE t.typname END)
 LEFT JOIN (SELECT ad.oid, ad.adrelid, ad.adnum, pg_get_expr(ad.adbin, ad.adrelid) LIKE 'nextval(%' AS serial
     FROM pg_attrdef ad) d ON d.adrelid = a.attrelid AND d.adnum = a.attnum
 WHERE a.attnum > 0 AND NOT a.attisdropped;

@@ -30,9 +30,9 @@ CREATE OR REPLACE VIEW oracle_dict.all_tab_columns AS
   JOIN pg_attribute a ON a.attrelid = c.oid AND a.attnum > 0 AND NOT a.attisdropped
   JOIN pg_type t ON t.oid = a.atttypid
   CROSS JOIN LATERAL (SELECT CASE
-      WHEN t.typname IN ('numeric', 'int2', 'int4', 'int8') THEN 'NUMBER' WHEN t.typname = 'varchar' THEN 'VARCHAR2'
+      WHEN t.typname IN ('numeric', 'int2', 'int4', 'int8', 'bool') THEN 'NUMBER' WHEN t.typname = 'varchar' THEN 'VARCHAR2'
       WHEN t.typname = 'bpchar' THEN 'CHAR' WHEN t.typname = 'text' THEN 'CLOB' WHEN t.typname = 'bytea' THEN 'BLOB'
-      WHEN t.typname IN ('date', 'timestamp') THEN 'DATE' WHEN t.typname IN ('float4', 'float8') THEN 'FLOAT'
+      WHEN t.typname IN ('date', 'timestamp', 'timestamptz') THEN 'DATE' WHEN t.typname IN ('float4', 'float8') THEN 'FLOAT'
       ELSE upper(t.typname) END AS data_type) ty
   WHERE c.relkind IN ('r', 'p', 'v') AND oracle_dict.is_user_schema(c.relnamespace)
     AND has_any_column_privilege(c.oid, 'SELECT, INSERT, UPDATE, REFERENCES')

@@ -117,7 +117,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         Assert.Equal(typeof(DateTime), DataMarket.GetUserTable().Columns["createDate"].DataType);
         Assert.Equal(new[] { "product_id int 4 0", "code char 8 0", "title text 16 0", "price decimal 9 2", "weight float 8 0", "rating real 4 0", "stock bigint 8 0", "photo varbinary -1 0", "guid uniqueidentifier 16 0" },
             Rows(DataMarket.GetColumnsForTable(tables[1].Id), "ColumnName", "ColumnType", "length", "decimaldigits"));
-        Assert.Equal(new[] { "customer_id int 0 1 ", "name varchar 0 0 ", "email varchar 1 0 ", "joined datetime 1 0 (now())", "active bit 1 0 (true)" },
+        Assert.Equal(new[] { "customer_id int 0 1 ", "name varchar 0 0 ", "email varchar 1 0 ", "joined datetime 1 0 (now())", "active bit 1 0 (true)", "born smalldatetime 1 0 " },
             Rows(DataMarket.GetColumnsForTable("Customer"), "ColumnName", "ColumnType", "isnullable", "IsMarking", "DefaultValue"));
         Assert.Equal(new[] { "order_id int", "customer_id int", "total money" }, Rows(DataMarket.GetColumnsForTable(tables[2].Id), "ColumnName", "ColumnType"));
         Assert.Equal(new[] { "order_id int", "product_id int", "quantity smallint" }, Rows(DataMarket.GetColumnsForTable("order_line"), "ColumnName", "ColumnType"));
@@ -146,7 +146,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
     {
         Connect(ServerType.MSSQL2005);
         string[] columns = { "ColumnName", "DataType", "IsKey", "IsAutoIncrement" };
-        Assert.Equal(new[] { "customer_id System.Int32 True True", "name System.String False False", "email System.String False False", "joined System.DateTime False False", "active System.Boolean False False" },
+        Assert.Equal(new[] { "customer_id System.Int32 True True", "name System.String False False", "email System.String False False", "joined System.DateTime False False", "active System.Boolean False False", "born System.DateTime False False" },
             Rows(DataMarket.GetColumnsInfo("customer"), columns));
         Assert.Equal(new[] { "System.Int32", "System.String", "System.String", "System.Decimal", "System.Double", "System.Single", "System.Int64", "System.Byte[]", "System.Guid" },
             Rows(DataMarket.GetColumnsInfo("product"), "DataType"));
@@ -188,7 +188,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         }
         string customer = File.ReadAllText(Path.Combine(dir, "customer.cs"));
         Assert.Contains("   public class customer" + Environment.NewLine, customer);
-        Assert.Contains("      public customer(int customer_id,string name,string email,DateTime joined,bool active)", customer);
+        Assert.Contains("      public customer(int customer_id,string name,string email,DateTime joined,bool active,DateTime born)", customer);
         Assert.Contains("      private DateTime joined;", customer);
         Assert.Contains("      public  bool active" + Environment.NewLine + "      {" + Environment.NewLine + "         get {  return active; }", customer);
         Assert.DoesNotContain("namespace", customer);
@@ -198,6 +198,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         Assert.Contains("<id name=\"customer_id\" column=\"customer_id\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">", map);
         Assert.Contains("<property name=\"name\" column=\"name\" type=\"String\" length=\"50\" />", map);
         Assert.Contains("<property name=\"joined\" column=\"joined\" type=\"DateTime\" />", map);
+        Assert.Contains("<property name=\"born\" column=\"born\" type=\"DateTime\" />", map);
         Assert.DoesNotContain("dynamic-update", map);
         string product = File.ReadAllText(Path.Combine(dir, "HBMXML", "product.hbm.xml"));
         foreach (string property in new[] { "code\" type=\"String\" length=\"8\"", "price\" type=\"Decimal\"", "weight\" type=\" Double\"", "rating\" type=\" Single\"", "stock\" type=\"Int64\" length=\"8\"", "photo\" type=\" Byte []\"", "guid\" type=\"Guid\" length=\"30\"" })
@@ -293,6 +294,6 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
     {
         Connect(ServerType.MSSQL2005);
         Assert.Equal(new[] { "People who buy", "product" }, UserTables().Take(2).Select(t => t.Script));
-        Assert.Equal(new[] { "customer_id", "Full name", "email", "joined", "active" }, Rows(DataMarket.GetColumnsForTable("customer"), "Script"));
+        Assert.Equal(new[] { "customer_id", "Full name", "email", "joined", "active", "born" }, Rows(DataMarket.GetColumnsForTable("customer"), "Script"));
     }
 }
