@@ -104,7 +104,7 @@ public class DBOper
         if (m_SqlConn.State != ConnectionState.Open)
             m_SqlConn.Open();
 
-        SqlCommand cmd = new SqlCommand("Select * from " + tablename, m_SqlConn);
+        SqlCommand cmd = new SqlCommand("Select * from [" + (tablename ?? string.Empty).Replace("]", "]]") + "]", m_SqlConn);
         SqlDataReader reader = cmd.ExecuteReader(CommandBehavior.KeyInfo);
         DataTable data = reader.GetSchemaTable();
         reader.Dispose();

@@ -191,7 +191,7 @@ public class DataMarket
     {
         DataTable table = TableDataSet.Tables[2];
         DataView dv = table.DefaultView;
-        dv.RowFilter = "ParentTableName = '" + tableName + "'";
+        dv.RowFilter = "ParentTableName = '" + tableName.Replace("'", "''") + "'";
         return dv;
     }
 

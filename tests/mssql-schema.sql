@@ -1,6 +1,9 @@
 -- The schema the SQL Server tests read through the stand-in (database orm_mssql_test, as orm).
 DROP VIEW IF EXISTS customer_orders;
-DROP TABLE IF EXISTS order_line, orders, product, customer;
+DROP TABLE IF EXISTS tag, note, order_line, orders, product, customer;
+DROP DOMAIN IF EXISTS tinyint, rowversion;
+CREATE DOMAIN tinyint AS smallint;
+CREATE DOMAIN rowversion AS bytea;
 
 CREATE TABLE customer (
     customer_id serial PRIMARY KEY,
@@ -36,6 +39,19 @@ CREATE TABLE order_line (
     product_id int REFERENCES product,
     quantity smallint DEFAULT 1,
     PRIMARY KEY (order_id, product_id)
+);
+
+-- Keys of other types than int, and column types with no arm of their own in the class writers.
+CREATE TABLE note (
+    code varchar(8) PRIMARY KEY,
+    grade tinyint,
+    version rowversion,
+    body xml
+);
+
+CREATE TABLE tag (
+    tag_id uuid PRIMARY KEY,
+    label varchar(20)
 );
 
 CREATE VIEW customer_orders AS

@@ -110,11 +110,28 @@ namespace OrmCodeGenerator
                 StringBuilder sbColValues = new StringBuilder();
                 sbColValues.Append("      public sub New(");
 
+                //Find ParentTable
+                DataTable dtTableFK = DataMarket.GetTableFK(TableName);
+                Boolean find1 = false;
+
                 int val_PK = 0;
                 DataRow drClass;
                 for (val_PK = 0; val_PK < dtClass.Rows.Count; val_PK++)
                 {
                     drClass = dtClass.Rows[val_PK];
+                    // A foreign-key column is held as its parent's object, as in the members below.
+                    find1 = false;
+                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    {
+                        if (drClass["ColumnName"].ToString().ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        {
+                            find1 = true;
+                            sbColValues.Append("ByVal " + drT3["ParentTableName"].ToString() + " As " + ClassNamePrefixion + drT3["ParentTableName"].ToString() + (val_PK < dtClass.Rows.Count - 1 ? "," : ""));
+                            break;
+                        }
+                    }
+                    if (find1)
+                        continue;
                     switch (drClass["ColumnType"].ToString().ToLower())
                     {
                         case ("int"):
@@ -130,13 +147,14 @@ namespace OrmCodeGenerator
                         case ("bigint"):
                             if (val_PK < dtClass.Rows.Count - 1)
                             {
-                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer,");
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Long,");
                             }
                             else
                             {
-                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer");
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Long");
                             }
                             break;
+                        case ("tinyint"):
                         case ("smallint"):
                             if (val_PK < dtClass.Rows.Count - 1)
                             {
@@ -230,11 +248,11 @@ namespace OrmCodeGenerator
                         case ("timestamp"):
                             if (val_PK < dtClass.Rows.Count - 1)
                             {
-                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date,");
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
                             }
                             else
                             {
-                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date");
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte()");
                             }
                             break;
                         case ("char"):
@@ -357,6 +375,16 @@ namespace OrmCodeGenerator
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Guid");
                             }
                             break;
+                        default:
+                            if (val_PK < dtClass.Rows.Count - 1)
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Object,");
+                            }
+                            else
+                            {
+                                sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Object");
+                            }
+                            break;
                     }
                 }
                 sbColValues.Append(")");
@@ -367,7 +395,16 @@ namespace OrmCodeGenerator
                 //set all default value
                 foreach (DataRow drT2 in dtClass.Rows)
                 {
-                    t_sw.WriteLine("         Me." + MemberVariablePrefixion + drT2["ColumnName"].ToString() + "=" + drT2["ColumnName"].ToString());
+                    string member = drT2["ColumnName"].ToString();
+                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    {
+                        if (member.ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        {
+                            member = drT3["ParentTableName"].ToString();
+                            break;
+                        }
+                    }
+                    t_sw.WriteLine("         Me." + MemberVariablePrefixion + member + "=" + member);
                 }
                 t_sw.WriteLine("      End Sub");
                 t_sw.WriteLine("      #End Region");
@@ -375,15 +412,11 @@ namespace OrmCodeGenerator
                 this.updateUi("Generating Structure function finished", 0);
                 #endregion
 
-                //Find ParentTable
-                DataTable dtTableFK = DataMarket.GetTableFK(TableName);
-
                 #region 成员
                 this.updateUi("Generating class member begin", 0);
                 //生成成员
                 t_sw.WriteLine("      #Region \"成员\"");
                 //关联表
-                Boolean find1 = false;
                 foreach (DataRow drT3 in DataMarket.GetTableFK().Rows)
                 {
                     if (TableName.ToLower() == drT3["ParentTableName"].ToString().ToLower())
@@ -414,8 +447,9 @@ namespace OrmCodeGenerator
                                 t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
                                 break;
                             case ("bigint"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Long");
                                 break;
+                            case ("tinyint"):
                             case ("smallint"):
                                 t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
                                 break;
@@ -444,7 +478,7 @@ namespace OrmCodeGenerator
                                 t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Date");
                                 break;
                             case ("timestamp"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Date");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
                                 break;
                             case ("char"):
                                 t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
@@ -481,6 +515,9 @@ namespace OrmCodeGenerator
                                 break;
                             case ("uniqueidentifier"):
                                 t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Guid");
+                                break;
+                            default:
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Object");
                                 break;
                         }
                     }
@@ -540,9 +577,10 @@ namespace OrmCodeGenerator
                                 cst_type = "Integer";
                                 break;
                             case ("bigint"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Integer");
-                                cst_type = "Integer";
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Long");
+                                cst_type = "Long";
                                 break;
+                            case ("tinyint"):
                             case ("smallint"):
                                 t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Integer");
                                 cst_type = "Integer";
@@ -580,8 +618,8 @@ namespace OrmCodeGenerator
                                 cst_type = "Date";
                                 break;
                             case ("timestamp"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Date");
-                                cst_type = "Date";
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                cst_type = "Byte ()";
                                 break;
                             case ("char"):
                                 t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
@@ -630,6 +668,10 @@ namespace OrmCodeGenerator
                             case ("uniqueidentifier"):
                                 t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Guid");
                                 cst_type = "Guid";
+                                break;
+                            default:
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Object");
+                                cst_type = "Object";
                                 break;
                         }
                         t_sw.WriteLine("        Get");

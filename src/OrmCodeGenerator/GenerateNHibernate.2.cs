@@ -76,12 +76,28 @@ namespace OrmCodeGenerator
                 sw.WriteLine("      {}");
                 sw.WriteLine("");
 
+                DataTable fktable = DataMarket.GetTableFK(strTableName);
+                bool flag = false;
+
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 sb.Append("      public " + ClassNamePrefixion + strTableName + "(");
                 int j = 0;
                 foreach (DataRow r in dt.Rows)
                 {
                     j++;
+                    // A foreign-key column is held as its parent's object, as in the members below.
+                    flag = false;
+                    foreach (DataRow dr in fktable.Rows)
+                    {
+                        if (r["ColumnName"].ToString().ToLower() == dr["ColumnName"].ToString().ToLower())
+                        {
+                            flag = true;
+                            sb.Append(ClassNamePrefixion + dr["ParentTableName"].ToString() + " " + dr["ParentTableName"].ToString() + (j < dt.Rows.Count ? "," : ""));
+                            break;
+                        }
+                    }
+                    if (flag)
+                        continue;
                     switch (r["ColumnType"].ToString().ToLower())
                     {
                         #region Number类
@@ -94,10 +110,11 @@ namespace OrmCodeGenerator
                             break;
                         case "bigint":
                             if (j < dt.Rows.Count)
-                                sb.Append("int " + r["ColumnName"].ToString() + ",");
+                                sb.Append("long " + r["ColumnName"].ToString() + ",");
                             else
-                                sb.Append("int " + r["ColumnName"].ToString());
+                                sb.Append("long " + r["ColumnName"].ToString());
                             break;
+                        case "tinyint":
                         case "smallint":
                             if (j < dt.Rows.Count)
                                 sb.Append("int " + r["ColumnName"].ToString() + ",");
@@ -160,9 +177,9 @@ namespace OrmCodeGenerator
                             break;
                         case "timestamp":
                             if (j < dt.Rows.Count)
-                                sb.Append("DateTime " + r["ColumnName"].ToString() + ",");
+                                sb.Append("byte[] " + r["ColumnName"].ToString() + ",");
                             else
-                                sb.Append("DateTime " + r["ColumnName"].ToString());
+                                sb.Append("byte[] " + r["ColumnName"].ToString());
                             break;
 
                         #endregion
@@ -255,6 +272,12 @@ namespace OrmCodeGenerator
                             else
                                 sb.Append("Guid " + r["ColumnName"].ToString());
                             break;
+                        default:
+                            if (j < dt.Rows.Count)
+                                sb.Append("object " + r["ColumnName"].ToString() + ",");
+                            else
+                                sb.Append("object " + r["ColumnName"].ToString());
+                            break;
                         #endregion
                     }
                 }
@@ -267,8 +290,17 @@ namespace OrmCodeGenerator
                 //Structure中的方法体
                 foreach (DataRow r in dt.Rows)
                 {
-                    sw.WriteLine("         this." + MemberVariablePrefixion + r["ColumnName"].ToString()
-                      + "=" + r["ColumnName"].ToString() + ";");
+                    string member = r["ColumnName"].ToString();
+                    foreach (DataRow dr in fktable.Rows)
+                    {
+                        if (member.ToLower() == dr["ColumnName"].ToString().ToLower())
+                        {
+                            member = dr["ParentTableName"].ToString();
+                            break;
+                        }
+                    }
+                    sw.WriteLine("         this." + MemberVariablePrefixion + member
+                      + "=" + member + ";");
                 }
                 sw.WriteLine("      }");
                 sw.WriteLine("      #endregion");
@@ -278,13 +310,10 @@ namespace OrmCodeGenerator
 
                 updateUi("Generating Structure function finished", 0);
 
-                DataTable fktable = DataMarket.GetTableFK(strTableName);
-
                 updateUi("Generating class member begin", 0);
 
                 #region 成员
                 sw.WriteLine("      #region 成员");
-                bool flag = false;
 
                 foreach (DataRow dr in DataMarket.GetTableFK().Rows)
                 {
@@ -318,8 +347,9 @@ namespace OrmCodeGenerator
                                 sw.WriteLine("      private int " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
                                 break;
                             case "bigint":
-                                sw.WriteLine("      private int " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
+                                sw.WriteLine("      private long " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
                                 break;
+                            case "tinyint":
                             case "smallint":
                                 sw.WriteLine("      private int " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
                                 break;
@@ -353,7 +383,7 @@ namespace OrmCodeGenerator
                                 sw.WriteLine("      private DateTime " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
                                 break;
                             case "timestamp":
-                                sw.WriteLine("      private DateTime " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
+                                sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
                                 break;
 
                             #endregion
@@ -407,6 +437,9 @@ namespace OrmCodeGenerator
                             case "uniqueidentifier":
                                 sw.WriteLine("      private Guid " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
                                 break;
+                            default:
+                                sw.WriteLine("      private object " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";");
+                                break;
                                 #endregion
                         }
                     }
@@ -458,8 +491,9 @@ namespace OrmCodeGenerator
                                 sw.WriteLine("      public " + virtualTag + "int " + row["ColumnName"].ToString());
                                 break;
                             case "bigint":
-                                sw.WriteLine("      public " + virtualTag + "int " + row["ColumnName"].ToString());
+                                sw.WriteLine("      public " + virtualTag + "long " + row["ColumnName"].ToString());
                                 break;
+                            case "tinyint":
                             case "smallint":
                                 sw.WriteLine("      public " + virtualTag + "int " + row["ColumnName"].ToString());
                                 break;
@@ -493,7 +527,7 @@ namespace OrmCodeGenerator
                                 sw.WriteLine("      public " + virtualTag + "DateTime " + row["ColumnName"].ToString());
                                 break;
                             case "timestamp":
-                                sw.WriteLine("      public " + virtualTag + "DateTime " + row["ColumnName"].ToString());
+                                sw.WriteLine("      public " + virtualTag + "byte[] " + row["ColumnName"].ToString());
                                 break;
                             #endregion
 
@@ -540,6 +574,9 @@ namespace OrmCodeGenerator
                                 break;
                             case "uniqueidentifier":
                                 sw.WriteLine("      public " + virtualTag + " Guid " + row["ColumnName"].ToString());
+                                break;
+                            default:
+                                sw.WriteLine("      public " + virtualTag + "object " + row["ColumnName"].ToString());
                                 break;
                                 #endregion
                         }

@@ -37,7 +37,7 @@ namespace OrmCodeGenerator
                 string strDyanmicUpdate = "";
                 if (DynamicUpdate)
                 { strDyanmicUpdate = "dynamic-update=\"true\""; }
-                DaoInterface.WriteLine("<class name=\""+NameSpace+"."+this.ClassNamePrefixion+TableName+", "+this.AssemblyName+"\" table=\""+TableName+"\" "+strDyanmicUpdate+">");
+                DaoInterface.WriteLine("<class name=\""+(NameSpace != "" ? NameSpace + "." : "")+this.ClassNamePrefixion+TableName+", "+this.AssemblyName+"\" table=\""+TableName+"\" "+strDyanmicUpdate+">");
                  tblSchema = DataMarket.GetColumnsForTable(TableName);
                 DataTable tblSchemaPK = DataMarket.GetTablePK(TableName);
                 #region 写属性
@@ -45,8 +45,26 @@ namespace OrmCodeGenerator
                 {
                     if (tblSchemaPK.Rows.Count == 1)
                     {
-                        DaoInterface.WriteLine("<id name=\""+tblSchemaPK.Rows[0]["Column_Name"].ToString()+"\" column=\""+ tblSchemaPK.Rows[0]["Column_Name"].ToString() +"\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">");
-                        DaoInterface.WriteLine("   <generator class=\"native\" />");
+                        // The id takes the key column's type: the database generates integer keys,
+                        // NHibernate a uniqueidentifier, and any other key is assigned.
+                        string idType = "String", idGenerator = "assigned", idLength = "";
+                        foreach (DataRow drColumn in tblSchema.Rows)
+                        {
+                            if (drColumn["ColumnName"].ToString().ToLower() == tblSchemaPK.Rows[0]["Column_Name"].ToString().ToLower())
+                            {
+                                idLength = drColumn["length"].ToString();
+                                switch (drColumn["ColumnType"].ToString().ToLower())
+                                {
+                                    case "int": case "smallint": case "tinyint": idType = "Int32"; idGenerator = "native"; break;
+                                    case "bigint": idType = "Int64"; idGenerator = "native"; break;
+                                    case "uniqueidentifier": idType = "Guid"; idGenerator = "guid"; break;
+                                    case "decimal": case "numeric": case "money": case "smallmoney": idType = "Decimal"; break;
+                                    case "datetime": case "smalldatetime": idType = "DateTime"; break;
+                                }
+                            }
+                        }
+                        DaoInterface.WriteLine("<id name=\""+tblSchemaPK.Rows[0]["Column_Name"].ToString()+"\" column=\""+ tblSchemaPK.Rows[0]["Column_Name"].ToString() +"\" type=\"" + idType + "\"  length=\"" + idLength + "\"" + (idGenerator == "native" ? " unsaved-value=\"0\"" : "") + ">");
+                        DaoInterface.WriteLine("   <generator class=\"" + idGenerator + "\" />");
                         DaoInterface.WriteLine("</id>");
                     }
                     else if (tblSchemaPK.Rows.Count > 1)
@@ -56,43 +74,41 @@ namespace OrmCodeGenerator
                         {
                             if (nPK == 0)
                             {
-                                DaoInterface.WriteLine("<id name=\"" + tblSchemaPK.Rows[0]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[0]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"4\" unsaved-value=\"0\">");
-                                DaoInterface.WriteLine("   <generator class=\"native\" />");
-                                DaoInterface.WriteLine("</id>");
                                 DaoInterface.WriteLine("<composite-id>");
                             }
-                            else
+                            // Every key column is a key-property, typed by its own column's row.
+                            foreach (DataRow drColumn in tblSchema.Rows)
                             {
-                                if (tblSchema.Rows.Count == 1)
+                                if (drColumn["ColumnName"].ToString().ToLower() == tblSchemaPK.Rows[nPK]["Column_Name"].ToString().ToLower())
                                 {
 
-                                    switch (tblSchema.Rows[0]["ColumnName"].ToString().ToLower())
+                                    switch (drColumn["ColumnType"].ToString().ToLower())
                                     {
 
                                         case "int":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "tinyint":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "smallint":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
 
                                         case "bigint":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int64\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int64\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "char":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "varchar":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "nchar":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "nvarchar":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + tblSchemaPK.Rows[nPK]["length"].ToString() + "\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "datetime":
                                             DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
@@ -134,31 +150,31 @@ namespace OrmCodeGenerator
 
                                             break;
                                         case "binary":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         case "float":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Double\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Double\" />");
 
                                             break;
                                         case "image":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         case "real":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Single\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Single\" />");
 
                                             break;
                                         case "sql_variant":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Object \" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Object\" />");
 
                                             break;
                                         case "timestamp":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         case "varbinary":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         default:
@@ -286,31 +302,31 @@ namespace OrmCodeGenerator
 
                                 break;
                             case "binary":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             case "float":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Double\" />");
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Double\" />");
 
                                 break;
                             case "image":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             case "real":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Single\" />");
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Single\" />");
 
                                 break;
                             case "sql_variant":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Object \" />");
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Object\" />");
 
                                 break;
                             case "timestamp":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             case "varbinary":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             default:
@@ -325,7 +341,7 @@ namespace OrmCodeGenerator
                 {
 
 
-                    DaoInterface.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + NameSpace + "." + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\">");
+                    DaoInterface.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\">");
                     DaoInterface.WriteLine("<column name=\"" + drrow["RColumnName"].ToString() + "\" length=\"30\" /> ");
                     DaoInterface.WriteLine("</many-to-one>");
 
@@ -336,7 +352,7 @@ namespace OrmCodeGenerator
                     {
                         DaoInterface.WriteLine("<bag name=\"" + drrow["TableName"].ToString() + "\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">");
                         DaoInterface.WriteLine("<key column=\"" + drrow["ColumnName"].ToString() + "\" />");
-                        DaoInterface.WriteLine("<one-to-many class=\"" + NameSpace + "." + ClassNamePrefixion + drrow["TableName"].ToString() + ", " + this.AssemblyName + "\" /> ");
+                        DaoInterface.WriteLine("<one-to-many class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + drrow["TableName"].ToString() + ", " + this.AssemblyName + "\" /> ");
                         DaoInterface.WriteLine("</bag>");
                     }
                 }

@@ -39,7 +39,7 @@ namespace OrmCodeGenerator
                 {
                     du = "dynamic-update=\"true\"";
                 }
-                w.WriteLine("<class name=\"" + this.NameSpace + "." + this.ClassNamePrefixion + tableName + ", " + this.AssemblyName + "\" table=\"" + tableName + "\" " + du + ">");
+                w.WriteLine("<class name=\"" + (this.NameSpace != "" ? this.NameSpace + "." : "") + this.ClassNamePrefixion + tableName + ", " + this.AssemblyName + "\" table=\"" + tableName + "\" " + du + ">");
                 DataTable tdt = DataMarket.GetColumnsForTable(tableName);
                 pk = DataMarket.GetTablePK(tableName);
 
@@ -47,8 +47,26 @@ namespace OrmCodeGenerator
                 {
                     if (pk.Rows.Count == 1)
                     {
-                        w.WriteLine("<id name=\"" + pk.Rows[0]["Column_Name"] + "\" column=\"" + pk.Rows[0]["Column_Name"] + "\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">");
-                        w.WriteLine("   <generator class=\"native\" />");
+                        // The id takes the key column's type: the database generates integer keys,
+                        // NHibernate a uniqueidentifier, and any other key is assigned.
+                        string idType = "String", idGenerator = "assigned", idLength = "";
+                        foreach (DataRow kc in tdt.Rows)
+                        {
+                            if (kc["ColumnName"].ToString().ToLower() == pk.Rows[0]["Column_Name"].ToString().ToLower())
+                            {
+                                idLength = kc["length"].ToString();
+                                switch (kc["ColumnType"].ToString().ToLower())
+                                {
+                                    case "int": case "smallint": case "tinyint": idType = "Int32"; idGenerator = "native"; break;
+                                    case "bigint": idType = "Int64"; idGenerator = "native"; break;
+                                    case "uniqueidentifier": idType = "Guid"; idGenerator = "guid"; break;
+                                    case "decimal": case "numeric": case "money": case "smallmoney": idType = "Decimal"; break;
+                                    case "datetime": case "smalldatetime": idType = "DateTime"; break;
+                                }
+                            }
+                        }
+                        w.WriteLine("<id name=\"" + pk.Rows[0]["Column_Name"] + "\" column=\"" + pk.Rows[0]["Column_Name"] + "\" type=\"" + idType + "\"  length=\"" + idLength + "\"" + (idGenerator == "native" ? " unsaved-value=\"0\"" : "") + ">");
+                        w.WriteLine("   <generator class=\"" + idGenerator + "\" />");
                         w.WriteLine("</id>");
                     }
                     else if (pk.Rows.Count > 1)
@@ -57,52 +75,49 @@ namespace OrmCodeGenerator
                         {
                             if (i2 == 0)
                             {
-                                w.WriteLine("<id name=\"" + pk.Rows[0]["Column_Name"] + "\" column=\"" + pk.Rows[0]["Column_Name"] + "\" type=\"Int32\" length=\"4\" unsaved-value=\"0\">");
-                                w.WriteLine("   <generator class=\"native\" />");
-                                w.WriteLine("</id>");
-
                                 w.WriteLine("<composite-id>");
 
                             }
-                            else
+                            // Every key column is a key-property, typed by its own column's row.
+                            foreach (DataRow kc in tdt.Rows)
                             {
 
-                                if (tdt.Rows.Count == 1)
+                                if (kc["ColumnName"].ToString().ToLower() == pk.Rows[i2]["Column_Name"].ToString().ToLower())
                                 {
-                                    switch (tdt.Rows[0]["ColumnName"].ToString().ToLower())
+                                    switch (kc["ColumnType"].ToString().ToLower())
                                     {
 
                                         case "int":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int32\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int32\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "tinyint":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int32\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int32\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "smallint":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int32\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int32\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "bigint":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int64\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Int64\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "char":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "varchar":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "nchar":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "nvarchar":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + pk.Rows[i2]["length"] + "\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"String\" length=\"" + kc["length"] + "\" />");
                                             break;
                                         case "datetime":
                                             w.WriteLine(
@@ -146,31 +161,31 @@ namespace OrmCodeGenerator
                                             break;
                                         case "binary":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\" Byte []\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Byte[]\" />");
                                             break;
                                         case "float":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\" Double\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Double\" />");
                                             break;
                                         case "image":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\" Byte []\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Byte[]\" />");
                                             break;
                                         case "real":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\" Single\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Single\" />");
                                             break;
                                         case "sql_variant":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\" Object \" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Object\" />");
                                             break;
                                         case "timestamp":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\" Byte []\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Byte[]\" />");
                                             break;
                                         case "varbinary":
                                             w.WriteLine(
-                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\" Byte []\" />");
+                                                "<key-property name=\"" + pk.Rows[i2]["Column_Name"] + "\" column=\"" + pk.Rows[i2]["Column_Name"] + "\" type=\"Byte[]\" />");
                                             break;
 
                                     }
@@ -274,31 +289,31 @@ namespace OrmCodeGenerator
                             break;
                         case "binary":
                             w.WriteLine(
-                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\" Byte []\" />");
+                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\"Byte[]\" />");
                             break;
                         case "float":
                             w.WriteLine(
-                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\" Double\" />");
+                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\"Double\" />");
                             break;
                         case "image":
                             w.WriteLine(
-                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\" Byte []\" />");
+                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\"Byte[]\" />");
                             break;
                         case "real":
                             w.WriteLine(
-                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\" Single\" />");
+                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\"Single\" />");
                             break;
                         case "sql_variant":
                             w.WriteLine(
-                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\" Object \" />");
+                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\"Object\" />");
                             break;
                         case "timestamp":
                             w.WriteLine(
-                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\" Byte []\" />");
+                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\"Byte[]\" />");
                             break;
                         case "varbinary":
                             w.WriteLine(
-                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\" Byte []\" />");
+                                "<property name=\"" + dr["ColumnName"] + "\" column=\"" + dr["ColumnName"] + "\" type=\"Byte[]\" />");
                             break;
                     }
                 }
@@ -309,9 +324,9 @@ namespace OrmCodeGenerator
                 w.Flush();
                 w.Close();
                 w.Dispose();
-                this.updateUi("Config files generated", 100);
 
             }
+            this.updateUi("Config files generated", 100);
         }
 
     }

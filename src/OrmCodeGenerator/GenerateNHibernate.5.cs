@@ -66,7 +66,7 @@ namespace OrmCodeGenerator
                     switch (dr["DataType"].ToString().Substring(dr["DataType"].ToString().LastIndexOf(".") + 1).ToLower())
                     {
                         case "int16":
-                            sw.WriteLine("      private int " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";");
+                            sw.WriteLine("      private Int16 " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";");
                             break;
                         case "int64":
                             sw.WriteLine("      private Int64 " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";");
@@ -115,7 +115,7 @@ namespace OrmCodeGenerator
                             sw.WriteLine("      public " + virtualModifier + "Int64 " + dr["ColumnName"].ToString());
                             break;
                         case "int16":
-                            sw.WriteLine("      public " + virtualModifier + "int " + dr["ColumnName"].ToString());
+                            sw.WriteLine("      public " + virtualModifier + "Int16 " + dr["ColumnName"].ToString());
                             break;
                         case "int32":
                             sw.WriteLine("      public " + virtualModifier + "int " + dr["ColumnName"].ToString());
@@ -191,7 +191,7 @@ namespace OrmCodeGenerator
                 if (this.DynamicUpdate)
                     dynamicUpdateAttribute = "dynamic-update=\"true\"";
 
-                sw.WriteLine("<class name=\"" + this.NameSpace + "." + this.ClassNamePrefixion + tablename + ", " + this.AssemblyName + "\" table=\"" + tablename + "\" " + dynamicUpdateAttribute + ">");
+                sw.WriteLine("<class name=\"" + (this.NameSpace != "" ? this.NameSpace + "." : "") + this.ClassNamePrefixion + tablename + ", " + this.AssemblyName + "\" table=\"" + tablename + "\" " + dynamicUpdateAttribute + ">");
 
                 int keyCounter = 0;
 
@@ -248,13 +248,13 @@ namespace OrmCodeGenerator
                         dr = tempLoopVar_dr;
                         if (Convert.ToBoolean(dr["IsKey"]) && Convert.ToBoolean(dr["IsAutoIncrement"]))
                         {
-                            sw.WriteLine("<id name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Int32\" unsaved-value=\"0\">");
+                            sw.WriteLine("<id name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"" + dr["DataType"].ToString().Substring(dr["DataType"].ToString().LastIndexOf(".") + 1) + "\" unsaved-value=\"0\">");
                             sw.WriteLine("   <generator class=\"identity\" />");
                             sw.WriteLine("</id>");
                         }
                         else if (Convert.ToBoolean(dr["IsKey"]) && dr["DataType"].ToString().Substring(dr["DataType"].ToString().LastIndexOf(".") + 1).ToLower() == "guid")
                         {
-                            sw.WriteLine("<id name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Int32\" unsaved-value=\"0\">");
+                            sw.WriteLine("<id name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Guid\">");
                             sw.WriteLine("   <generator class=\"guid\" />");
                             sw.WriteLine("</id>");
                         }

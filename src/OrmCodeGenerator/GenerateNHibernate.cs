@@ -1,4 +1,5 @@
 using System.IO;
+using System.Security;
 using System.Windows.Forms;
 using System.Data.OracleClient;
 using System.Data.OleDb;
@@ -151,11 +152,11 @@ namespace OrmCodeGenerator
                 M_StreamWriter.WriteLine("   <!-- 经测试在SybaseDialect方言下对access数据库进行增册修改都正常-->");
                 M_StreamWriter.WriteLine("   <property name=\"connection.provider\">NHibernate.Connection.DriverConnectionProvider</property>");
                 M_StreamWriter.WriteLine("   <property name=\"connection.driver_class\">NHibernate.Driver.OleDbDriver</property>");
-                M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + this.AccessFilePath + "</property>");
+                M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + SecurityElement.Escape(this.AccessFilePath) + "</property>");
                 M_StreamWriter.WriteLine("   <property name=\"show_sql\">true</property>");
                 M_StreamWriter.WriteLine("   <property name=\"dialect\">NHibernate.Dialect.SybaseDialect</property>");
                 M_StreamWriter.WriteLine("   <property name=\"use_outer_join\">true</property>");
-                M_StreamWriter.WriteLine("   <mapping assembly=\"" + AssemblyName + "\" />");
+                M_StreamWriter.WriteLine("   <mapping assembly=\"" + SecurityElement.Escape(AssemblyName) + "\" />");
             }
             else if (this.serverType == ServerType.MSSQL2000)
             {
@@ -163,14 +164,14 @@ namespace OrmCodeGenerator
                 M_StreamWriter.WriteLine("   <property name=\"connection.driver_class\">NHibernate.Driver.SqlClientDriver</property>");
                 if (this.loginType == OrmCodeGenerator.LoginType.SQLServerAuthentication)
                 {
-                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Server=" + this.ServerName + ";initial catalog=" + this.DataBaseName + ";User Id=" + this.UID + ";Password=" + this.PWD + ";</property>");
+                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Server=" + SecurityElement.Escape(this.ServerName) + ";initial catalog=" + SecurityElement.Escape(this.DataBaseName) + ";User Id=" + SecurityElement.Escape(this.UID) + ";Password=" + SecurityElement.Escape(this.PWD) + ";</property>");
                 }
                 else
-                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">" + this.ConnectionString + "</property>");
+                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">" + SecurityElement.Escape(this.ConnectionString) + "</property>");
                 M_StreamWriter.WriteLine("   <property name=\"show_sql\">true</property>");
                 M_StreamWriter.WriteLine("   <property name=\"dialect\">NHibernate.Dialect.MsSql2000Dialect</property>");
                 M_StreamWriter.WriteLine("   <property name=\"use_outer_join\">true</property>");
-                M_StreamWriter.WriteLine("   <mapping assembly=\"" + AssemblyName + "\" />");
+                M_StreamWriter.WriteLine("   <mapping assembly=\"" + SecurityElement.Escape(AssemblyName) + "\" />");
 
             }
             else if (this.serverType == ServerType.MSSQL2005)
@@ -179,34 +180,34 @@ namespace OrmCodeGenerator
                 M_StreamWriter.WriteLine("   <property name=\"connection.driver_class\">NHibernate.Driver.SqlClientDriver</property>");
                 if (this.loginType == OrmCodeGenerator.LoginType.SQLServerAuthentication)
                 {
-                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Server=" + this.ServerName + ";initial catalog=" + this.DataBaseName + ";User Id=" + this.UID + ";Password=" + this.PWD + ";</property>");
+                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Server=" + SecurityElement.Escape(this.ServerName) + ";initial catalog=" + SecurityElement.Escape(this.DataBaseName) + ";User Id=" + SecurityElement.Escape(this.UID) + ";Password=" + SecurityElement.Escape(this.PWD) + ";</property>");
                 }
                 else
-                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">" + this.ConnectionString + "</property>");
+                    M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">" + SecurityElement.Escape(this.ConnectionString) + "</property>");
                 M_StreamWriter.WriteLine("   <property name=\"show_sql\">true</property>");
                 M_StreamWriter.WriteLine("   <property name=\"dialect\">NHibernate.Dialect.MsSql2005Dialect</property>");
                 M_StreamWriter.WriteLine("   <property name=\"use_outer_join\">true</property>");
-                M_StreamWriter.WriteLine("   <mapping assembly=\"" + AssemblyName + "\" />");
+                M_StreamWriter.WriteLine("   <mapping assembly=\"" + SecurityElement.Escape(AssemblyName) + "\" />");
             }
             else if (this.serverType == ServerType.Oracle)
             {
                 M_StreamWriter.WriteLine("   <property name=\"connection.provider\">NHibernate.Connection.DriverConnectionProvider</property>");
                 M_StreamWriter.WriteLine("   <property name=\"connection.driver_class\">NHibernate.Driver.OracleDataClientDriver</property>");
-                M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">User Id=" + this.UID + ";Data Source=" + this.ServerName + ";Password=" + this.PWD + ";</property>");
+                M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">User Id=" + SecurityElement.Escape(this.UID) + ";Data Source=" + SecurityElement.Escape(this.ServerName) + ";Password=" + SecurityElement.Escape(this.PWD) + ";</property>");
                 M_StreamWriter.WriteLine("   <property name=\"show_sql\">true</property>");
                 M_StreamWriter.WriteLine("   <property name=\"dialect\">NHibernate.Dialect.OracleDialect</property>");
                 M_StreamWriter.WriteLine("   <property name=\"use_outer_join\">true</property>");
-                M_StreamWriter.WriteLine("   <mapping assembly=\"" + AssemblyName + "\" />");
+                M_StreamWriter.WriteLine("   <mapping assembly=\"" + SecurityElement.Escape(AssemblyName) + "\" />");
             }
             else if (this.serverType == ServerType.MYSql)
             {
                 M_StreamWriter.WriteLine("   <property name=\"connection.provider\">NHibernate.Connection.DriverConnectionProvider</property>");
                 M_StreamWriter.WriteLine("   <property name=\"connection.driver_class\">NHibernate.Driver.MySqlDataDriver</property>");
-                M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Server=" + this.ServerName + ";initial catalog=" + this.DataBaseName + ";uid=" + this.UID + ";pwd=" + this.PWD + ";</property>");
+                M_StreamWriter.WriteLine("   <property name=\"connection.connection_string\">Server=" + SecurityElement.Escape(this.ServerName) + ";initial catalog=" + SecurityElement.Escape(this.DataBaseName) + ";uid=" + SecurityElement.Escape(this.UID) + ";pwd=" + SecurityElement.Escape(this.PWD) + ";</property>");
                 M_StreamWriter.WriteLine("   <property name=\"show_sql\">true</property>");
                 M_StreamWriter.WriteLine("   <property name=\"dialect\">NHibernate.Dialect.MySQLDialect</property>");
                 M_StreamWriter.WriteLine("   <property name=\"use_outer_join\">true</property>");
-                M_StreamWriter.WriteLine("   <mapping assembly=\"" + AssemblyName + "\" />");
+                M_StreamWriter.WriteLine("   <mapping assembly=\"" + SecurityElement.Escape(AssemblyName) + "\" />");
             }
             M_StreamWriter.WriteLine("</session-factory>");
             M_StreamWriter.WriteLine("</hibernate-configuration>");

@@ -124,14 +124,16 @@ namespace OrmCodeGenerator
                 {
                     iProviderValueCount++;
                     // The type name is lowercased first, so "NVarChar" and "nvarchar" hit the same
-                    // arm. The integer types give int, money and numeric types give decimal, float
-                    // gives double, real gives Single, date types give DateTime, character types
-                    // give string, binary types give byte[], bit gives bool, variant gives object
-                    // and uniqueidentifier gives Guid.
+                    // arm. bigint gives long and the other integer types int, money and numeric
+                    // types give decimal, float gives double, real gives Single, date types give
+                    // DateTime, character types give string, binary types and timestamp give
+                    // byte[], bit gives bool, variant and any other type give object and
+                    // uniqueidentifier gives Guid.
                     switch (dr["ColumnType"].ToString().ToLower())
                     {
                         case "int": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("int " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("int " + dr["ColumnName"].ToString() + ""); } break;
-                        case "bigint": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("int " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("int " + dr["ColumnName"].ToString() + ""); } break;
+                        case "bigint": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("long " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("long " + dr["ColumnName"].ToString() + ""); } break;
+                        case "tinyint":
                         case "smallint": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("int " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("int " + dr["ColumnName"].ToString() + ""); } break;
                         case "smallmoney": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
                         case "money": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
@@ -141,7 +143,7 @@ namespace OrmCodeGenerator
                         case "real": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("Single " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("Single " + dr["ColumnName"].ToString() + ""); } break;
                         case "smalldatetime": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ""); } break;
                         case "datetime": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ""); } break;
-                        case "timestamp": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ""); } break;
+                        case "timestamp": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
                         case "char": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
                         case "text": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
                         case "varchar": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
@@ -154,9 +156,9 @@ namespace OrmCodeGenerator
                         case "bit": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("bool " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("bool " + dr["ColumnName"].ToString() + ""); } break;
                         case "variant": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("object " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("object " + dr["ColumnName"].ToString() + ""); } break;
                         case "uniqueidentifier": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("Guid " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("Guid " + dr["ColumnName"].ToString() + ""); } break;
-                        // A type name that matches no arm adds nothing to the parameter list for
-                        // that row, although the counter has already advanced.
-                        default: break;
+                        // A type name that matches no arm gives object, as variant does, so every
+                        // row has its parameter.
+                        default: if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("object " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("object " + dr["ColumnName"].ToString() + ""); } break;
                     }
                 }
                 // The closing parenthesis is added once after the loop, so a table with no rows
@@ -186,7 +188,8 @@ namespace OrmCodeGenerator
                     switch (dr["ColumnType"].ToString().ToLower())
                     {
                         case "int": swExcM.WriteLine("      private int " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
-                        case "bigint": swExcM.WriteLine("      private int " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
+                        case "bigint": swExcM.WriteLine("      private long " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
+                        case "tinyint":
                         case "smallint": swExcM.WriteLine("      private int " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "smallmoney": swExcM.WriteLine("      private decimal " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "money": swExcM.WriteLine("      private decimal " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
@@ -196,7 +199,7 @@ namespace OrmCodeGenerator
                         case "real": swExcM.WriteLine("      private Single " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "smalldatetime": swExcM.WriteLine("      private DateTime " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "datetime": swExcM.WriteLine("      private DateTime " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
-                        case "timestamp": swExcM.WriteLine("      private DateTime " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
+                        case "timestamp": swExcM.WriteLine("      private byte[] " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "char": swExcM.WriteLine("      private string " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "text": swExcM.WriteLine("      private string " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "varchar": swExcM.WriteLine("      private string " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
@@ -209,7 +212,7 @@ namespace OrmCodeGenerator
                         case "bit": swExcM.WriteLine("      private bool " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "variant": swExcM.WriteLine("      private object " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                         case "uniqueidentifier": swExcM.WriteLine("      private Guid " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
-                        default: break;
+                        default: swExcM.WriteLine("      private object " + MemberVariablePrefixion + dr["ColumnName"].ToString() + ";"); break;
                     }
                 }
                 // The fields region is closed right after this message, and the properties region
@@ -247,7 +250,8 @@ namespace OrmCodeGenerator
                     switch (dr["ColumnType"].ToString().ToLower())
                     {
                         case "int": swExcM.WriteLine("      public " + _isVirtual + "int " + dr["ColumnName"].ToString() + ""); break;
-                        case "bigint": swExcM.WriteLine("      public " + _isVirtual + "int " + dr["ColumnName"].ToString() + ""); break;
+                        case "bigint": swExcM.WriteLine("      public " + _isVirtual + "long " + dr["ColumnName"].ToString() + ""); break;
+                        case "tinyint":
                         case "smallint": swExcM.WriteLine("      public " + _isVirtual + "int " + dr["ColumnName"].ToString() + ""); break;
                         case "smallmoney": swExcM.WriteLine("      public " + _isVirtual + "decimal " + dr["ColumnName"].ToString() + ""); break;
                         case "money": swExcM.WriteLine("      public " + _isVirtual + "decimal " + dr["ColumnName"].ToString() + ""); break;
@@ -257,7 +261,7 @@ namespace OrmCodeGenerator
                         case "real": swExcM.WriteLine("      public " + _isVirtual + " Single " + dr["ColumnName"].ToString() + ""); break;
                         case "smalldatetime": swExcM.WriteLine("      public " + _isVirtual + "DateTime " + dr["ColumnName"].ToString() + ""); break;
                         case "datetime": swExcM.WriteLine("      public " + _isVirtual + "DateTime " + dr["ColumnName"].ToString() + ""); break;
-                        case "timestamp": swExcM.WriteLine("      public " + _isVirtual + "DateTime " + dr["ColumnName"].ToString() + ""); break;
+                        case "timestamp": swExcM.WriteLine("      public " + _isVirtual + "byte[] " + dr["ColumnName"].ToString() + ""); break;
                         case "char": swExcM.WriteLine("      public " + _isVirtual + "string " + dr["ColumnName"].ToString() + ""); break;
                         case "text": swExcM.WriteLine("      public " + _isVirtual + "string " + dr["ColumnName"].ToString() + ""); break;
                         case "varchar": swExcM.WriteLine("      public " + _isVirtual + "string " + dr["ColumnName"].ToString() + ""); break;
@@ -270,7 +274,7 @@ namespace OrmCodeGenerator
                         case "bit": swExcM.WriteLine("      public " + _isVirtual + "bool " + dr["ColumnName"].ToString() + ""); break;
                         case "variant": swExcM.WriteLine("      public " + _isVirtual + "object " + dr["ColumnName"].ToString() + ""); break;
                         case "uniqueidentifier": swExcM.WriteLine("      public " + _isVirtual + " Guid " + dr["ColumnName"].ToString() + ""); break;
-                        default: break;
+                        default: swExcM.WriteLine("      public " + _isVirtual + "object " + dr["ColumnName"].ToString() + ""); break;
                     }
                     // The accessor block is written after the switch for every row, whichever arm
                     // ran.

@@ -7,13 +7,16 @@ CREATE SCHEMA IF NOT EXISTS dbo;
 -- SQL Server's type names and xtype numbers; pgname is the PostgreSQL type each one stands for.
 -- timestamptz is read as timestamp: SQL Server 2000/2005 have no zoned type. sysname has nvarchar's
 -- xtype, as in SQL Server; no PostgreSQL type maps to nvarchar, so no user column joins to it.
+-- tinyint and rowversion (SQL Server's timestamp) have no PostgreSQL type: a database stands them
+-- in with domains of those names.
 CREATE OR REPLACE VIEW sys.systypes AS
 SELECT t.name::text AS name, t.xtype::smallint AS xtype, t.pgname::name AS pgname
 FROM (VALUES ('int', 56, 'int4'), ('smallint', 52, 'int2'), ('bigint', 127, 'int8'),
     ('decimal', 106, 'numeric'), ('real', 59, 'float4'), ('float', 62, 'float8'),
     ('money', 60, 'money'), ('bit', 104, 'bool'), ('char', 175, 'bpchar'),
     ('varchar', 167, 'varchar'), ('text', 35, 'text'), ('varbinary', 165, 'bytea'),
-    ('datetime', 61, 'timestamp'), ('smalldatetime', 58, 'date'), ('uniqueidentifier', 36, 'uuid'), ('sysname', 231, NULL))
+    ('datetime', 61, 'timestamp'), ('smalldatetime', 58, 'date'), ('uniqueidentifier', 36, 'uuid'), ('sysname', 231, NULL),
+    ('tinyint', 48, 'tinyint'), ('timestamp', 189, 'rowversion'), ('xml', 241, 'xml'))
     AS t(name, xtype, pgname);
 
 -- The user's tables ('U'), views ('V'), foreign keys ('F') and primary keys ('PK'): everything

@@ -69,14 +69,16 @@ public class GenerateNHibernateTests
     }
 
     [Theory]
-    [InlineData(ServerType.Access20002003, "<property name=\"connection.connection_string\">Provider=Microsoft.Jet.OLEDB.4.0;Data Source=/data/a.mdb</property>", "NHibernate.Dialect.SybaseDialect")]
-    [InlineData(ServerType.MSSQL2000, "<property name=\"connection.connection_string\">Server=db1;initial catalog=shop;User Id=u;Password=p;</property>", "NHibernate.Dialect.MsSql2000Dialect")]
-    [InlineData(ServerType.MSSQL2005, "<property name=\"connection.connection_string\">Server=db1;initial catalog=shop;User Id=u;Password=p;</property>", "NHibernate.Dialect.MsSql2005Dialect")]
-    [InlineData(ServerType.Oracle, "<property name=\"connection.connection_string\">User Id=u;Data Source=db1;Password=p;</property>", "NHibernate.Dialect.OracleDialect")]
-    [InlineData(ServerType.MYSql, "<property name=\"connection.connection_string\">Server=db1;initial catalog=shop;uid=u;pwd=p;</property>", "NHibernate.Dialect.MySQLDialect")]
+    [InlineData(ServerType.Access20002003, "<property name=\"connection.connection_string\">Provider=Microsoft.Jet.OLEDB.4.0;Data Source=/data/a&amp;b.mdb</property>", "NHibernate.Dialect.SybaseDialect")]
+    [InlineData(ServerType.MSSQL2000, "<property name=\"connection.connection_string\">Server=db1;initial catalog=shop;User Id=u;Password=p&amp;&lt;q;</property>", "NHibernate.Dialect.MsSql2000Dialect")]
+    [InlineData(ServerType.MSSQL2005, "<property name=\"connection.connection_string\">Server=db1;initial catalog=shop;User Id=u;Password=p&amp;&lt;q;</property>", "NHibernate.Dialect.MsSql2005Dialect")]
+    [InlineData(ServerType.Oracle, "<property name=\"connection.connection_string\">User Id=u;Data Source=db1;Password=p&amp;&lt;q;</property>", "NHibernate.Dialect.OracleDialect")]
+    [InlineData(ServerType.MYSql, "<property name=\"connection.connection_string\">Server=db1;initial catalog=shop;uid=u;pwd=p&amp;&lt;q;</property>", "NHibernate.Dialect.MySQLDialect")]
     public void GenerateNHibernateConfigFile_WritesEachServerType(ServerType server, string connection, string dialect)
     {
         GenerateNHibernate g = Generator(server, LoginType.SQLServerAuthentication, DriverType.SQLNativeClient);
+        g.PWD = "p&<q";
+        g.AccessFilePath = "/data/a&b.mdb";
         g.OutPutFolderPath = NewFolder();
         g.GenerateFileFolder();
         g.GenerateNHibernateConfigFile();
@@ -85,6 +87,7 @@ public class GenerateNHibernateTests
         Assert.Contains("<property name=\"dialect\">" + dialect + "</property>", config);
         Assert.Contains("<mapping assembly=\"Shop.Model\" />", config);
         Assert.EndsWith("</hibernate-configuration>" + Environment.NewLine, config);
+        new System.Xml.XmlDocument().LoadXml(config);
     }
 
     [Theory]

@@ -45,7 +45,7 @@ public class SqlServerFixture : IDisposable
 
 public class SqlServerTests : IClassFixture<SqlServerFixture>
 {
-    static readonly string[] Tables = { "customer", "product", "orders", "order_line", "customer_orders" };
+    static readonly string[] Tables = { "customer", "product", "orders", "order_line", "note", "tag", "customer_orders" };
     readonly SqlServerFixture db;
 
     public SqlServerTests(SqlServerFixture db)
@@ -113,7 +113,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
     {
         Connect(server);
         TableList<TableDT> tables = UserTables();
-        Assert.Equal(new[] { "customer U", "product U", "orders U", "order_line U", "customer_orders V" }, tables.Select(t => t.TableName + " " + t.TableType.Trim()));
+        Assert.Equal(new[] { "customer U", "product U", "orders U", "order_line U", "note U", "tag U", "customer_orders V" }, tables.Select(t => t.TableName + " " + t.TableType.Trim()));
         Assert.Equal(typeof(DateTime), DataMarket.GetUserTable().Columns["createDate"].DataType);
         Assert.Equal(new[] { "product_id int 4 0", "code char 8 0", "title text 16 0", "price decimal 9 2", "weight float 8 0", "rating real 4 0", "stock bigint 8 0", "photo varbinary -1 0", "guid uniqueidentifier 16 0" },
             Rows(DataMarket.GetColumnsForTable(tables[1].Id), "ColumnName", "ColumnType", "length", "decimaldigits"));
@@ -152,17 +152,26 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
             Rows(DataMarket.GetColumnsInfo("product"), "DataType"));
         Assert.Equal(new[] { "order_id System.Int32 True False", "product_id System.Int32 True False", "quantity System.Int16 False False" }, Rows(DataMarket.GetColumnsInfo("order_line"), columns));
         Assert.Equal(new[] { "System.Int32", "System.Int32", "System.Decimal" }, Rows(DataMarket.GetColumnsInfo("orders"), "DataType"));
+        db.Execute("CREATE TABLE \"price list\" (id int)");
+        try
+        {
+            Assert.Equal(new[] { "id" }, Rows(DataMarket.GetColumnsInfo("price list"), "ColumnName"));
+        }
+        finally
+        {
+            db.Execute("DROP TABLE \"price list\"");
+        }
     }
 
     [Fact]
     public void SetTableDataSetNull_MakesTheNextReadSeeANewTable()
     {
         Connect(ServerType.MSSQL2005);
-        Assert.Equal(5, UserTables().Count);
+        Assert.Equal(7, UserTables().Count);
         db.Execute("CREATE TABLE added (id int PRIMARY KEY)");
         try
         {
-            Assert.Equal(5, UserTables().Count);
+            Assert.Equal(7, UserTables().Count);
             DataMarket.SetTableDataSetNull();
             Assert.Equal("added", UserTables().Last().TableName);
         }
@@ -192,28 +201,40 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         Assert.Contains("      private DateTime joined;", customer);
         Assert.Contains("      public  bool active" + Environment.NewLine + "      {" + Environment.NewLine + "         get {  return active; }", customer);
         Assert.DoesNotContain("namespace", customer);
-        Assert.Contains("      public product(int product_id,string code,string title,decimal price,double weight,Single rating,int stock,byte[] photo,Guid guid)", File.ReadAllText(Path.Combine(dir, "product.cs")));
+        Assert.Contains("      public product(int product_id,string code,string title,decimal price,double weight,Single rating,long stock,byte[] photo,Guid guid)", File.ReadAllText(Path.Combine(dir, "product.cs")));
+        string note = File.ReadAllText(Path.Combine(dir, "note.cs"));
+        Assert.Contains("      public note(string code,int grade,byte[] version,object body)", note);
+        Assert.Contains("      private object body;", note);
+        Assert.Contains("      public  object body" + Environment.NewLine + "      {", note);
         string map = File.ReadAllText(Path.Combine(dir, "HBMXML", "customer.hbm.xml"));
         Assert.Contains("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"false\">", map);
+        Assert.Contains("<class name=\"customer, Shop\" table=\"customer\" >", map);
         Assert.Contains("<id name=\"customer_id\" column=\"customer_id\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">", map);
         Assert.Contains("<property name=\"name\" column=\"name\" type=\"String\" length=\"50\" />", map);
         Assert.Contains("<property name=\"joined\" column=\"joined\" type=\"DateTime\" />", map);
         Assert.Contains("<property name=\"born\" column=\"born\" type=\"DateTime\" />", map);
         Assert.DoesNotContain("dynamic-update", map);
         string product = File.ReadAllText(Path.Combine(dir, "HBMXML", "product.hbm.xml"));
-        foreach (string property in new[] { "code\" type=\"String\" length=\"8\"", "price\" type=\"Decimal\"", "weight\" type=\" Double\"", "rating\" type=\" Single\"", "stock\" type=\"Int64\" length=\"8\"", "photo\" type=\" Byte []\"", "guid\" type=\"Guid\" length=\"30\"" })
+        foreach (string property in new[] { "code\" type=\"String\" length=\"8\"", "price\" type=\"Decimal\"", "weight\" type=\"Double\"", "rating\" type=\"Single\"", "stock\" type=\"Int64\" length=\"8\"", "photo\" type=\"Byte[]\"", "guid\" type=\"Guid\" length=\"30\"" })
             Assert.Contains("column=\"" + property + " />", product);
-        Assert.Contains("<composite-id>", File.ReadAllText(Path.Combine(dir, "HBMXML", "order_line.hbm.xml")));
+        string orderLine = File.ReadAllText(Path.Combine(dir, "HBMXML", "order_line.hbm.xml"));
+        Assert.Contains("<composite-id>" + Environment.NewLine + "<key-property name=\"order_id\" column=\"order_id\" type=\"Int32\" length=\"4\" />" + Environment.NewLine
+            + "<key-property name=\"product_id\" column=\"product_id\" type=\"Int32\" length=\"4\" />" + Environment.NewLine + "</composite-id>", orderLine);
+        Assert.DoesNotContain("<id", orderLine);
+        Assert.Contains("<id name=\"code\" column=\"code\" type=\"String\"  length=\"8\">" + Environment.NewLine + "   <generator class=\"assigned\" />", File.ReadAllText(Path.Combine(dir, "HBMXML", "note.hbm.xml")));
+        Assert.Contains("<id name=\"tag_id\" column=\"tag_id\" type=\"Guid\"  length=\"16\">" + Environment.NewLine + "   <generator class=\"guid\" />", File.ReadAllText(Path.Combine(dir, "HBMXML", "tag.hbm.xml")));
         string orders = File.ReadAllText(Path.Combine(dir, "HBMXML", "orders.hbm.xml"));
         string ordersClass = File.ReadAllText(Path.Combine(dir, "orders.cs"));
         if (relations)
         {
-            Assert.Contains("<many-to-one name=\"customer\"", orders);
+            Assert.Contains("<many-to-one name=\"customer\" class=\"customer, Shop\">", orders);
             Assert.Contains("\">" + Environment.NewLine + "<column name=\"customer_id\" length=\"30\" /> ", orders);
             Assert.Contains("<bag name=\"order_line\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + Environment.NewLine + "<key column=\"order_id\" />", orders);
             Assert.DoesNotContain("<property name=\"customer_id\"", orders);
             Assert.Contains("<bag name=\"orders\"", map);
             Assert.Contains("      protected customer customer;", ordersClass);
+            Assert.Contains("      public orders(int order_id,customer customer,decimal total)", ordersClass);
+            Assert.Contains("         this.customer=customer;", ordersClass);
             Assert.Contains("      protected IList order_line;", ordersClass);
             Assert.Contains("      public IList order_line", ordersClass);
         }
@@ -254,6 +275,8 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         if (relations)
         {
             Assert.Contains("      protected Tbcustomer _customer;", cs);
+            Assert.Contains("(int order_id,Tbcustomer customer,decimal total)", cs);
+            Assert.Contains("         this._customer=customer;", cs);
             Assert.Contains("      public  virtual Tbcustomer customer", cs);
             Assert.Contains("<many-to-one name=\"customer\" class=\"Shop.Model.Tbcustomer, Shop\">", map);
             Assert.Contains("<one-to-many class=\"Shop.Model.Tborder_line, Shop\" /> ", map);
@@ -271,7 +294,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
             Assert.True(File.Exists(Path.Combine(dir, table + ".vb")), table);
             Assert.True(File.Exists(Path.Combine(dir, "HBMXML", table + ".hbm.xml")), table);
         }
-        Assert.Contains("public sub New(ByVal product_id As Integer,ByVal code As String,ByVal title As String,ByVal price As Decimal,ByVal weight As Double,ByVal rating As Single,ByVal stock As Integer,ByVal photo As Byte(),ByVal guid As Guid)",
+        Assert.Contains("public sub New(ByVal product_id As Integer,ByVal code As String,ByVal title As String,ByVal price As Decimal,ByVal weight As Double,ByVal rating As Single,ByVal stock As Long,ByVal photo As Byte(),ByVal guid As Guid)",
             File.ReadAllText(Path.Combine(dir, "product.vb")));
         string vb = File.ReadAllText(Path.Combine(dir, "orders.vb"));
         Assert.Contains("Namespace Shop", vb);
@@ -281,12 +304,33 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         Assert.Contains("      protected customer As customer", vb);
         Assert.Contains("      public   Property customer() As customer", vb);
         Assert.Contains("      public   Property total() As Decimal", vb);
+        Assert.Contains("public sub New(ByVal order_id As Integer,ByVal customer As customer,ByVal total As Decimal)", vb);
+        Assert.Contains("         Me.customer=customer", vb);
+        string note = File.ReadAllText(Path.Combine(dir, "note.vb"));
+        Assert.Contains("public sub New(ByVal code As String,ByVal grade As Integer,ByVal version As Byte(),ByVal body As Object)", note);
+        Assert.Contains("      private version As Byte ()", note);
+        Assert.Contains("      public   Property body() As Object" + Environment.NewLine + "        Get", note);
         Assert.Contains("      public Property order_line() As IList", vb);
         Assert.DoesNotContain("{", vb);
         Assert.EndsWith("      #End Region" + Environment.NewLine + Environment.NewLine + "   End Class" + Environment.NewLine + "End Namespace" + Environment.NewLine, vb);
         string map = File.ReadAllText(Path.Combine(dir, "HBMXML", "orders.hbm.xml"));
         Assert.Contains("<many-to-one name=\"customer\" class=\"Shop.customer, Shop\">", map);
         Assert.Contains("<bag name=\"order_line\"", map);
+    }
+
+    // Mono has no OleDb, so the Access writers read each table's schema through DataMarket's SQL
+    // Server branch, whose GetSchemaTable gives the same columns as OleDb's.
+    [Fact]
+    public void GenerateInstenceCode_AccessWritesAClassAndAMappingPerTable()
+    {
+        string dir = Generate(ServerType.MSSQL2005, CodeType.CSharp, false, g => g.serverType = ServerType.Access20002003);
+        string orderLine = File.ReadAllText(Path.Combine(dir, "order_line.cs"));
+        Assert.Contains("      private Int16 quantity;", orderLine);
+        Assert.Contains("      public  Int16 quantity", orderLine);
+        Assert.Contains("<property name=\"quantity\" column=\"quantity\" type=\"Int16\" />", File.ReadAllText(Path.Combine(dir, "HBMXML", "order_line.hbm.xml")));
+        Assert.Contains("<class name=\"customer, Shop\" table=\"customer\" >" + Environment.NewLine + "<id name=\"customer_id\" column=\"customer_id\" type=\"Int32\" unsaved-value=\"0\">" + Environment.NewLine
+            + "   <generator class=\"identity\" />", File.ReadAllText(Path.Combine(dir, "HBMXML", "customer.hbm.xml")));
+        Assert.Contains("<id name=\"tag_id\" column=\"tag_id\" type=\"Guid\">" + Environment.NewLine + "   <generator class=\"guid\" />", File.ReadAllText(Path.Combine(dir, "HBMXML", "tag.hbm.xml")));
     }
 
     [Fact]
