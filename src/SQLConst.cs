@@ -25,7 +25,7 @@ public class SQLConst
 
     /// <summary>
     /// Returns the same result columns as COLUMNINFORMATION, but reads descriptions from
-    /// dbo.sysproperties, matching on type and smallid instead of major_id and minor_id.
+    /// dbo.sysproperties, matching on id and smallid instead of major_id and minor_id.
     /// </summary>
     public const string COLUMNINFORMATION2000 = "SELECT oj.Name AS TableName, cl.Name AS ColumnName,"
         + "tp.Name AS ColumnType,tp.xtype AS ColumnTypeIndex, cl.length, cl.xscale AS decimaldigits,"
@@ -34,7 +34,7 @@ public class SQLConst
         + "THEN '当前日期'  ELSE cm.text  END, cl.isnullable, cl.colstat AS IsMarking, cl.id, cl.colid "
         + "FROM dbo.syscolumns cl LEFT JOIN dbo.sysobjects oj ON oj.id = cl.id LEFT JOIN "
         + "dbo.systypes tp ON cl.xtype = tp.xtype LEFT JOIN dbo.syscomments cm ON cm.id=cl.cdefault "
-        + "LEFT JOIN dbo.sysproperties ep ON ep.type = cl.id AND ep.smallid = cl.colid "
+        + "LEFT JOIN dbo.sysproperties ep ON ep.id = cl.id AND ep.smallid = cl.colid "
         + "WHERE oj.type='U' AND tp.Name != 'sysname'  ORDER BY oj.id, cl.colid";
 
     /// <summary>
@@ -93,7 +93,7 @@ public class SQLConst
 
     public const string TABLEINFORATION2000 = "SELECT Script = CASE WHEN ep.[Value] IS NULL THEN oj.Name ELSE ep.[Value] "
         + " END, oj.Name AS TableName, oj.id AS id, oj.crdate AS createDate,oj.type AS tableType "
-        + "FROM dbo.sysobjects oj LEFT JOIN dbo.sysproperties ep ON ep.type = oj.id AND "
+        + "FROM dbo.sysobjects oj LEFT JOIN dbo.sysproperties ep ON ep.id = oj.id AND "
         + "ep.smallid = 0 ORDER BY oj.id";
 
     /// <summary>

@@ -51,7 +51,8 @@ CREATE TABLE note (
 
 CREATE TABLE tag (
     tag_id uuid PRIMARY KEY,
-    label varchar(20)
+    label varchar(20),
+    note_code varchar(8) REFERENCES note
 );
 
 CREATE VIEW customer_orders AS

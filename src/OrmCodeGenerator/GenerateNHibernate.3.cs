@@ -342,7 +342,7 @@ namespace OrmCodeGenerator
 
 
                     DaoInterface.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\">");
-                    DaoInterface.WriteLine("<column name=\"" + drrow["RColumnName"].ToString() + "\" length=\"30\" /> ");
+                    DaoInterface.WriteLine("<column name=\"" + drrow["ColumnName"].ToString() + "\" length=\"30\" /> ");
                     DaoInterface.WriteLine("</many-to-one>");
 
                 }

@@ -133,7 +133,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         string[] fk = { "TableName", "ColumnName", "ParentTableName", "RColumnName" };
         Assert.Equal(new[] { "orders customer_id customer customer_id" }, Rows(DataMarket.GetTableFK(tables[2].Id).ToTable(), fk));
         Assert.Equal(new[] { "order_line order_id orders order_id", "order_line product_id product product_id" }, Rows(DataMarket.GetTableFK("order_line"), fk).OrderBy(r => r));
-        Assert.Equal(3, DataMarket.GetTableFK().Rows.Count);
+        Assert.Equal(4, DataMarket.GetTableFK().Rows.Count);
         Assert.Equal(new[] { "orders customer_id customer customer_id" }, Rows(DataMarket.GetFKFromTable(tables[0].Id).ToTable(), fk));
         Assert.Equal(new[] { "order_line product_id product product_id" }, Rows(DataMarket.GetFKFromTable("product").ToTable(), fk));
         Assert.Equal(new[] { "order_id 1", "product_id 2" }, Rows(DataMarket.GetTablePK("order_line"), "Column_Name", "KEY_SEQ"));
@@ -235,6 +235,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
             Assert.Contains("      protected customer customer;", ordersClass);
             Assert.Contains("      public orders(int order_id,customer customer,decimal total)", ordersClass);
             Assert.Contains("         this.customer=customer;", ordersClass);
+            Assert.Contains("<many-to-one name=\"note\" class=\"note, Shop\">" + Environment.NewLine + "<column name=\"note_code\" length=\"30\" /> ", File.ReadAllText(Path.Combine(dir, "HBMXML", "tag.hbm.xml")));
             Assert.Contains("      protected IList order_line;", ordersClass);
             Assert.Contains("      public IList order_line", ordersClass);
         }
@@ -333,10 +334,12 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
         Assert.Contains("<id name=\"tag_id\" column=\"tag_id\" type=\"Guid\">" + Environment.NewLine + "   <generator class=\"guid\" />", File.ReadAllText(Path.Combine(dir, "HBMXML", "tag.hbm.xml")));
     }
 
-    [Fact]
-    public void DataMarket_GivesTheDescriptionsAsScript()
+    [Theory]
+    [InlineData(ServerType.MSSQL2000)]
+    [InlineData(ServerType.MSSQL2005)]
+    public void DataMarket_GivesTheDescriptionsAsScript(ServerType server)
     {
-        Connect(ServerType.MSSQL2005);
+        Connect(server);
         Assert.Equal(new[] { "People who buy", "product" }, UserTables().Take(2).Select(t => t.Script));
         Assert.Equal(new[] { "customer_id", "Full name", "email", "joined", "active", "born" }, Rows(DataMarket.GetColumnsForTable("customer"), "Script"));
     }
