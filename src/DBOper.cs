@@ -273,8 +273,9 @@ public class DBOper
             m_OraConn.Open();
 
         DataSet ds = new DataSet();
-        OracleDataAdapter myOraAdapter = new OracleDataAdapter("select index_name as PKName,Table_name,column_name from  dba_ind_columns where Table_name=:tableName", m_OraConn);
+        OracleDataAdapter myOraAdapter = new OracleDataAdapter("select index_name as PKName,Table_name,column_name from  dba_ind_columns where Table_name=:tableName and index_name in (select index_name from dba_constraints where table_name=:tableName and constraint_type=:constraintType)", m_OraConn);
         myOraAdapter.SelectCommand.Parameters.AddWithValue("tableName", (object)tableName ?? DBNull.Value);
+        myOraAdapter.SelectCommand.Parameters.AddWithValue("constraintType", "P");
 
 
         myOraAdapter.Fill(ds);

@@ -22,6 +22,7 @@ CREATE TABLE emp_skill (
     skill_code varchar(10),
     since date,
     CONSTRAINT pk_emp_skill PRIMARY KEY (emp_id, skill_code));
+CREATE INDEX ix_skill_since ON emp_skill (since); -- an index besides the key
 -- Its key lists the columns in another order than the key it refers to.
 CREATE TABLE skill_note (
     note_id integer CONSTRAINT pk_skill_note PRIMARY KEY,

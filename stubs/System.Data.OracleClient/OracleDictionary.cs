@@ -41,10 +41,13 @@ CREATE OR REPLACE VIEW oracle_dict.all_tab_cols AS SELECT * FROM oracle_dict.all
 CREATE OR REPLACE VIEW oracle_dict.dba_constraints AS
   SELECT upper(pg_get_userbyid(c.relowner)) AS owner, upper(k.conname) AS constraint_name,
     CASE k.contype WHEN 'f' THEN 'R' ELSE upper(k.contype::text) END AS constraint_type,
-    upper(pg_get_userbyid(rc.relowner)) AS r_owner, upper(r.conname) AS r_constraint_name, upper(c.relname) AS table_name
+    upper(pg_get_userbyid(rc.relowner)) AS r_owner, upper(r.conname) AS r_constraint_name, upper(c.relname) AS table_name,
+    -- the index that enforces a primary or unique key (Oracle gives none for the other kinds)
+    CASE WHEN k.contype IN ('p', 'u') THEN upper(ki.relname) END AS index_name
   FROM pg_constraint k
   JOIN pg_class c ON c.oid = k.conrelid
   LEFT JOIN pg_class rc ON rc.oid = k.confrelid
+  LEFT JOIN pg_class ki ON ki.oid = k.conindid
   LEFT JOIN pg_constraint r ON k.contype = 'f' AND r.conrelid = k.confrelid AND r.conindid = k.conindid AND r.contype IN ('p', 'u')
   WHERE oracle_dict.is_user_schema(c.relnamespace);
 CREATE OR REPLACE VIEW oracle_dict.dba_cons_columns AS
