@@ -16,7 +16,8 @@ CREATE TABLE emp (
     photo bytea,
     rating double precision,
     hired timestamp,
-    active boolean);
+    active boolean,
+    shift interval); -- INTERVAL, a type the writers don't list
 CREATE TABLE emp_skill (
     emp_id integer CONSTRAINT fk_skill_emp REFERENCES emp,
     skill_code varchar(10),

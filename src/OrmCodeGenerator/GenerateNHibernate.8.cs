@@ -75,6 +75,7 @@ namespace OrmCodeGenerator
                     switch (SchemaRow["ColumnType"].ToString().ToLower())
                     {
                         case "int":
+                        case "tinyint":
                             if (j < SchemaDataTable.Rows.Count)
                                 SBT.Append("int " + SchemaRow["ColumnName"].ToString() + ",");
                             else
@@ -88,9 +89,9 @@ namespace OrmCodeGenerator
                             break;
                         case "bigint":
                             if (j < SchemaDataTable.Rows.Count)
-                                SBT.Append("int " + SchemaRow["ColumnName"].ToString() + ",");
+                                SBT.Append("long " + SchemaRow["ColumnName"].ToString() + ",");
                             else
-                                SBT.Append("int " + SchemaRow["ColumnName"].ToString());
+                                SBT.Append("long " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "smallint":
                             if (j < SchemaDataTable.Rows.Count)
@@ -226,11 +227,12 @@ namespace OrmCodeGenerator
                             break;
                         case "long":
                             if (j < SchemaDataTable.Rows.Count)
-                                SBT.Append("byte[] " + SchemaRow["ColumnName"].ToString() + ",");
+                                SBT.Append("string " + SchemaRow["ColumnName"].ToString() + ",");
                             else
-                                SBT.Append("byte[] " + SchemaRow["ColumnName"].ToString());
+                                SBT.Append("string " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "blob":
+                        case "raw":
                             if (j < SchemaDataTable.Rows.Count)
                                 SBT.Append("byte[] " + SchemaRow["ColumnName"].ToString() + ",");
                             else
@@ -238,15 +240,15 @@ namespace OrmCodeGenerator
                             break;
                         case "clob":
                             if (j < SchemaDataTable.Rows.Count)
-                                SBT.Append("byte[] " + SchemaRow["ColumnName"].ToString() + ",");
+                                SBT.Append("string " + SchemaRow["ColumnName"].ToString() + ",");
                             else
-                                SBT.Append("byte[] " + SchemaRow["ColumnName"].ToString());
+                                SBT.Append("string " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "nclob":
                             if (j < SchemaDataTable.Rows.Count)
-                                SBT.Append("byte[] " + SchemaRow["ColumnName"].ToString() + ",");
+                                SBT.Append("string " + SchemaRow["ColumnName"].ToString() + ",");
                             else
-                                SBT.Append("byte[] " + SchemaRow["ColumnName"].ToString());
+                                SBT.Append("string " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "bfile":
                             if (j < SchemaDataTable.Rows.Count)
@@ -290,6 +292,12 @@ namespace OrmCodeGenerator
                             else
                                 SBT.Append("Guid " + SchemaRow["ColumnName"].ToString());
                             break;
+                        default:
+                            if (j < SchemaDataTable.Rows.Count)
+                                SBT.Append("object " + SchemaRow["ColumnName"].ToString() + ",");
+                            else
+                                SBT.Append("object " + SchemaRow["ColumnName"].ToString());
+                            break;
                     }
                 }
                 SBT.Append(")");
@@ -314,13 +322,14 @@ namespace OrmCodeGenerator
                     switch (SchemaRow["ColumnType"].ToString().ToLower())
                     {
                         case "int":
+                        case "tinyint":
                             sw.WriteLine("      private int " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "integer":
                             sw.WriteLine("      private int " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "bigint":
-                            sw.WriteLine("      private int " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
+                            sw.WriteLine("      private long " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "smallint":
                             sw.WriteLine("      private int " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
@@ -393,19 +402,20 @@ namespace OrmCodeGenerator
                             break;
 
                         case "long":
-                            sw.WriteLine("      private byte[] " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
+                            sw.WriteLine("      private string " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "rowid":
-                            sw.WriteLine("      private byte[] " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
+                            sw.WriteLine("      private string " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "blob":
+                        case "raw":
                             sw.WriteLine("      private byte[] " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "clob":
-                            sw.WriteLine("      private byte[] " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
+                            sw.WriteLine("      private string " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "nclob":
-                            sw.WriteLine("      private byte[] " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
+                            sw.WriteLine("      private string " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                         case "bfile":
                             sw.WriteLine("      private byte[] " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
@@ -421,6 +431,9 @@ namespace OrmCodeGenerator
                             break;
                         case "uniqueidentifier":
                             sw.WriteLine("      private Guid " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
+                            break;
+                        default:
+                            sw.WriteLine("      private object " + MemberVariablePrefixion + SchemaRow["ColumnName"].ToString() + ";");
                             break;
                     }
                 }
@@ -447,13 +460,14 @@ namespace OrmCodeGenerator
                     switch (SchemaRow["ColumnType"].ToString().ToLower())
                     {
                         case "int":
+                        case "tinyint":
                             sw.WriteLine("      public " + Virtual + "int " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "integer":
                             sw.WriteLine("      public " + Virtual + "int " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "bigint":
-                            sw.WriteLine("      public " + Virtual + "int " + SchemaRow["ColumnName"].ToString());
+                            sw.WriteLine("      public " + Virtual + "long " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "smallint":
                             sw.WriteLine("      public " + Virtual + "int " + SchemaRow["ColumnName"].ToString());
@@ -513,6 +527,7 @@ namespace OrmCodeGenerator
                             sw.WriteLine("      public " + Virtual + "string " + SchemaRow["ColumnName"].ToString());
                             break;
 
+                        case "rowid":
                         case "nvarchar":
                             sw.WriteLine("      public " + Virtual + "string " + SchemaRow["ColumnName"].ToString());
                             break;
@@ -527,16 +542,17 @@ namespace OrmCodeGenerator
                             sw.WriteLine("      public " + Virtual + "byte[] " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "long":
-                            sw.WriteLine("      public " + Virtual + "byte[] " + SchemaRow["ColumnName"].ToString());
+                            sw.WriteLine("      public " + Virtual + "string " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "blob":
+                        case "raw":
                             sw.WriteLine("      public " + Virtual + "byte[] " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "clob":
-                            sw.WriteLine("      public " + Virtual + "byte[] " + SchemaRow["ColumnName"].ToString());
+                            sw.WriteLine("      public " + Virtual + "string " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "nclob":
-                            sw.WriteLine("      public " + Virtual + "byte[] " + SchemaRow["ColumnName"].ToString());
+                            sw.WriteLine("      public " + Virtual + "string " + SchemaRow["ColumnName"].ToString());
                             break;
                         case "bfile":
                             sw.WriteLine("      public " + Virtual + "byte[] " + SchemaRow["ColumnName"].ToString());
@@ -552,6 +568,9 @@ namespace OrmCodeGenerator
                             break;
                         case "uniqueidentifier":
                             sw.WriteLine("      public " + Virtual + " Guid " + SchemaRow["ColumnName"].ToString());
+                            break;
+                        default:
+                            sw.WriteLine("      public " + Virtual + "object " + SchemaRow["ColumnName"].ToString());
                             break;
                     }
                     sw.WriteLine("      {");

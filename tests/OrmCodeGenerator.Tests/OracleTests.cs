@@ -95,7 +95,7 @@ public class OracleTests : IClassFixture<OracleSchema>
         Connected();
         Assert.Equal(new[] { "DEPT", "EMP", "EMP_SKILL", "SKILL_NOTE" }, Sorted(Rows(DataMarket.GetOracleTable(), "Tname")));
         Assert.Equal(new[] { "EMP EMP_ID NUMBER 22 N", "EMP DEPT_ID NUMBER 22 N", "EMP FULL_NAME VARCHAR2 40 N", "EMP GRADE CHAR 2 Y",
-                "EMP NOTES CLOB 4000 Y", "EMP PHOTO BLOB 4000 Y", "EMP RATING FLOAT 22 Y", "EMP HIRED DATE 7 Y", "EMP ACTIVE NUMBER 22 Y" },
+                "EMP NOTES CLOB 4000 Y", "EMP PHOTO BLOB 4000 Y", "EMP RATING FLOAT 22 Y", "EMP HIRED DATE 7 Y", "EMP ACTIVE NUMBER 22 Y", "EMP SHIFT INTERVAL 16 Y" },
             Rows(DataMarket.GetColumnsForOrcaleTable("EMP"), "TableName", "ColumnName", "ColumnType", "length", "isnullable"));
         Assert.Empty(DataMarket.GetColumnsForOrcaleTable(null).Rows);
         Assert.Equal(new[] { "1 DEPT_ID NUMBER 22", "2 NAME VARCHAR2 50", "3 BUDGET NUMBER 22", "4 OPENED DATE 7" },
@@ -120,9 +120,11 @@ public class OracleTests : IClassFixture<OracleSchema>
         GenerateNHibernate g = Generated(Connected());
         Assert.Equal(8, Directory.GetFiles(g.OutPutFolderPath, "*", SearchOption.AllDirectories).Length);
         string emp = Read(g, "EMP.cs");
-        Assert.Contains("public EMP(decimal EMP_ID,decimal DEPT_ID,string FULL_NAME,string GRADE,byte[] NOTES,byte[] PHOTO,double RATING,DateTime HIRED,decimal ACTIVE)", emp);
+        Assert.Contains("public EMP(decimal EMP_ID,decimal DEPT_ID,string FULL_NAME,string GRADE,string NOTES,byte[] PHOTO,double RATING,DateTime HIRED,decimal ACTIVE,object SHIFT)", emp);
         Assert.Contains("      private DateTime HIRED;", emp);
+        Assert.Contains("      private string NOTES;", emp);
         Assert.Contains("      public  string GRADE" + NL, emp);
+        Assert.Contains("      public  object SHIFT" + NL + "      {", emp);
         string empXml = Read(g, "HBMXML/EMP.hbm.xml");
         Assert.Contains("<class name=\"Shop.EMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">", empXml);
         foreach (string p in new[] { "DEPT_ID\" type=\"Decimal\"", "FULL_NAME\" type=\"String\" length=\"40\"", "GRADE\" type=\"String\" length=\"2\"", "RATING\" type=\" Double\"", "HIRED\" type=\"DateTime\"", "ACTIVE\" type=\"Decimal\"" })
