@@ -67,21 +67,36 @@ namespace OrmCodeGenerator
                 sw.WriteLine("      {}");
                 sw.WriteLine("");
 
+                //生成与表字段相同(大小写不敏感)的外键集合
+                DataTable dt_s = DataMarket.GetTableFKOracle(tableName);
+                bool flag = false;
                 StringBuilder sb = new StringBuilder();
                 sb.Append("      public " + ClassNamePrefixion + tableName + "(");
                 int indexi = 0;
                 foreach (DataRow row in dt.Rows)
                 {
                     indexi++;
+                    flag = false;
+                    foreach (DataRow r_s in dt_s.Rows)
+                    {
+                        if (row["ColumnName"].ToString().ToLower() == r_s["ColumnName"].ToString().ToLower())
+                        {
+                            flag = true;
+                            if (indexi >= dt.Rows.Count) { sb.Append(ClassNamePrefixion + r_s["ParentTableName"] + " " + r_s["ParentTableName"]); break; } sb.Append(ClassNamePrefixion + r_s["ParentTableName"] + " " + r_s["ParentTableName"] + ","); break;
+                        }
+                    }
+                    if (flag)
+                        continue;
                     switch (row["ColumnType"].ToString().ToLower())
                     {
                         case "int":
+                        case "tinyint":
                             if (indexi >= dt.Rows.Count) { sb.Append("int " + row["ColumnName"].ToString()); break; } sb.Append("int " + row["ColumnName"].ToString() + ","); break;
 
                         case "integer":
                             if (indexi >= dt.Rows.Count) { sb.Append("int " + row["ColumnName"].ToString()); break; } sb.Append("int " + row["ColumnName"].ToString() + ","); break;
                         case "bigint":
-                            if (indexi >= dt.Rows.Count) { sb.Append("int " + row["ColumnName"].ToString()); break; } sb.Append("int " + row["ColumnName"].ToString() + ","); break;
+                            if (indexi >= dt.Rows.Count) { sb.Append("long " + row["ColumnName"].ToString()); break; } sb.Append("long " + row["ColumnName"].ToString() + ","); break;
                         case "smallint":
                             if (indexi >= dt.Rows.Count) { sb.Append("int " + row["ColumnName"].ToString()); break; } sb.Append("int " + row["ColumnName"].ToString() + ","); break;
                         case "smallmoney":
@@ -127,13 +142,14 @@ namespace OrmCodeGenerator
                         case "binary":
                             if (indexi >= dt.Rows.Count) { sb.Append("byte[] " + row["ColumnName"].ToString()); break; } sb.Append("byte[] " + row["ColumnName"].ToString() + ","); break;
                         case "long":
-                            if (indexi >= dt.Rows.Count) { sb.Append("byte[] " + row["ColumnName"].ToString()); break; } sb.Append("byte[] " + row["ColumnName"].ToString() + ","); break;
+                            if (indexi >= dt.Rows.Count) { sb.Append("string " + row["ColumnName"].ToString()); break; } sb.Append("string " + row["ColumnName"].ToString() + ","); break;
                         case "blob":
+                        case "raw":
                             if (indexi >= dt.Rows.Count) { sb.Append("byte[] " + row["ColumnName"].ToString()); break; } sb.Append("byte[] " + row["ColumnName"].ToString() + ","); break;
                         case "clob":
-                            if (indexi >= dt.Rows.Count) { sb.Append("byte[] " + row["ColumnName"].ToString()); break; } sb.Append("byte[] " + row["ColumnName"].ToString() + ","); break;
+                            if (indexi >= dt.Rows.Count) { sb.Append("string " + row["ColumnName"].ToString()); break; } sb.Append("string " + row["ColumnName"].ToString() + ","); break;
                         case "nclob":
-                            if (indexi >= dt.Rows.Count) { sb.Append("byte[] " + row["ColumnName"].ToString()); break; } sb.Append("byte[] " + row["ColumnName"].ToString() + ","); break;
+                            if (indexi >= dt.Rows.Count) { sb.Append("string " + row["ColumnName"].ToString()); break; } sb.Append("string " + row["ColumnName"].ToString() + ","); break;
                         case "bfile":
                             if (indexi >= dt.Rows.Count) { sb.Append("byte[] " + row["ColumnName"].ToString()); break; } sb.Append("byte[] " + row["ColumnName"].ToString() + ","); break;
                         case "urowid":
@@ -149,7 +165,7 @@ namespace OrmCodeGenerator
                         case "uniqueidentifier":
                             if (indexi >= dt.Rows.Count) { sb.Append("Guid " + row["ColumnName"].ToString()); break; } sb.Append("Guid " + row["ColumnName"].ToString() + ","); break;
                         default:
-                            break;
+                            if (indexi >= dt.Rows.Count) { sb.Append("object " + row["ColumnName"].ToString()); break; } sb.Append("object " + row["ColumnName"].ToString() + ","); break;
                     }
                 }
                 sb.Append(")");
@@ -158,7 +174,17 @@ namespace OrmCodeGenerator
                 sw.WriteLine("      {");
                 foreach (DataRow row in dt.Rows)
                 {
-                    sw.WriteLine("         this." + MemberVariablePrefixion + row["ColumnName"].ToString() + "=" + row["ColumnName"].ToString() + ";");
+                    flag = false;
+                    foreach (DataRow r_s in dt_s.Rows)
+                    {
+                        if (row["ColumnName"].ToString().ToLower() == r_s["ColumnName"].ToString().ToLower())
+                        {
+                            flag = true;
+                            sw.WriteLine("         this." + MemberVariablePrefixion + r_s["ParentTableName"] + "=" + r_s["ParentTableName"] + ";"); break;
+                        }
+                    }
+                    if (!flag)
+                        sw.WriteLine("         this." + MemberVariablePrefixion + row["ColumnName"].ToString() + "=" + row["ColumnName"].ToString() + ";");
                 }
                 sw.WriteLine("      }");
                 sw.WriteLine("      #endregion");
@@ -166,14 +192,11 @@ namespace OrmCodeGenerator
                 #endregion
 
                 updateUi("Generating Structure function finished", 0);
-                //生成与表字段相同(大小写不敏感)的外键集合
-                DataTable dt_s = DataMarket.GetTableFKOracle(tableName);
 
                 updateUi("Generating class member begin", 0);
                 sw.WriteLine("      #region 成员");
 
                 //生成集合属性
-                bool flag = false;
                 foreach (DataRow item in DataMarket.GetAllTableFKOracle(UID.ToUpper()).Rows)
                 {
                     if (tableName.ToLower() == item["ParentTableName"].ToString().ToLower())
@@ -198,11 +221,12 @@ namespace OrmCodeGenerator
                         switch (row["ColumnType"].ToString().ToLower())
                         {
                             case "int":
+                            case "tinyint":
                                 sw.WriteLine("      private int " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "integer":
                                 sw.WriteLine("      private int " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "bigint":
-                                sw.WriteLine("      private int " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
+                                sw.WriteLine("      private long " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "smallint":
                                 sw.WriteLine("      private int " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "smallmoney":
@@ -250,15 +274,16 @@ namespace OrmCodeGenerator
                             case "image":
                                 sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "long":
-                                sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
+                                sw.WriteLine("      private string " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "rowid":
-                                sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
+                                sw.WriteLine("      private string " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "blob":
+                            case "raw":
                                 sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "clob":
-                                sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
+                                sw.WriteLine("      private string " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "nclob":
-                                sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
+                                sw.WriteLine("      private string " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "bfile":
                                 sw.WriteLine("      private byte[] " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             case "urowid":
@@ -270,7 +295,7 @@ namespace OrmCodeGenerator
                             case "uniqueidentifier":
                                 sw.WriteLine("      private Guid " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                             default:
-                                break;
+                                sw.WriteLine("      private object " + MemberVariablePrefixion + row["ColumnName"].ToString() + ";"); break;
                         }
                     }
                 }
@@ -312,11 +337,12 @@ namespace OrmCodeGenerator
                         switch (row["ColumnType"].ToString().ToLower())
                         {
                             case "int":
+                            case "tinyint":
                                 sw.WriteLine("      public " + isLazyProperty + "int " + row["ColumnName"].ToString()); break;
                             case "integer":
                                 sw.WriteLine("      public " + isLazyProperty + "int " + row["ColumnName"].ToString()); break;
                             case "bigint":
-                                sw.WriteLine("      public " + isLazyProperty + "int " + row["ColumnName"].ToString()); break;
+                                sw.WriteLine("      public " + isLazyProperty + "long " + row["ColumnName"].ToString()); break;
                             case "smallint":
                                 sw.WriteLine("      public " + isLazyProperty + "int " + row["ColumnName"].ToString()); break;
                             case "smallmoney":
@@ -355,6 +381,7 @@ namespace OrmCodeGenerator
                                 sw.WriteLine("      public " + isLazyProperty + "string " + row["ColumnName"].ToString()); break;
                             case "nvarchar2":
                                 sw.WriteLine("      public " + isLazyProperty + "string " + row["ColumnName"].ToString()); break;
+                            case "rowid":
                             case "nvarchar":
                                 sw.WriteLine("      public " + isLazyProperty + "string " + row["ColumnName"].ToString()); break;
                             case "binary":
@@ -364,13 +391,14 @@ namespace OrmCodeGenerator
                             case "image":
                                 sw.WriteLine("      public " + isLazyProperty + "byte[] " + row["ColumnName"].ToString()); break;
                             case "long":
-                                sw.WriteLine("      public " + isLazyProperty + "byte[] " + row["ColumnName"].ToString()); break;
+                                sw.WriteLine("      public " + isLazyProperty + "string " + row["ColumnName"].ToString()); break;
                             case "blob":
+                            case "raw":
                                 sw.WriteLine("      public " + isLazyProperty + "byte[] " + row["ColumnName"].ToString()); break;
                             case "clob":
-                                sw.WriteLine("      public " + isLazyProperty + "byte[] " + row["ColumnName"].ToString()); break;
+                                sw.WriteLine("      public " + isLazyProperty + "string " + row["ColumnName"].ToString()); break;
                             case "nclob":
-                                sw.WriteLine("      public " + isLazyProperty + "byte[] " + row["ColumnName"].ToString()); break;
+                                sw.WriteLine("      public " + isLazyProperty + "string " + row["ColumnName"].ToString()); break;
                             case "bfile":
                                 sw.WriteLine("      public " + isLazyProperty + "byte[] " + row["ColumnName"].ToString()); break;
                             case "urowid":
@@ -382,7 +410,7 @@ namespace OrmCodeGenerator
                             case "uniqueidentifier":
                                 sw.WriteLine("      public " + isLazyProperty + " Guid " + row["ColumnName"].ToString()); break;
                             default:
-                                break;
+                                sw.WriteLine("      public " + isLazyProperty + "object " + row["ColumnName"].ToString()); break;
                         }
                         sw.WriteLine("      {");
                         sw.WriteLine("         get {  return " + MemberVariablePrefixion + row["ColumnName"].ToString() + "; }");

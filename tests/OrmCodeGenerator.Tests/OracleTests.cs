@@ -146,10 +146,13 @@ public class OracleTests : IClassFixture<OracleSchema>
         string dept = Read(g, "CDEPT.cs"), emp = Read(g, "CEMP.cs");
         Assert.Contains("      protected IList m_EMP;", dept);
         Assert.Contains("      public IList EMP" + NL + "      {" + NL + "         get {  return m_EMP; }", dept);
+        Assert.Contains("      public CEMP(decimal EMP_ID,CDEPT DEPT,string FULL_NAME,string GRADE,string NOTES,byte[] PHOTO,double RATING,DateTime HIRED,decimal ACTIVE,object SHIFT)"
+            + NL + "      {" + NL + "         this.m_EMP_ID=EMP_ID;" + NL + "         this.m_DEPT=DEPT;", emp);
         Assert.Contains("      protected CDEPT m_DEPT;", emp);
         Assert.Contains("      public  CDEPT DEPT" + NL, emp);
         Assert.DoesNotContain("private decimal m_DEPT_ID;", emp);
         Assert.Contains("      private decimal m_EMP_ID;", emp);
+        Assert.Contains("      public  object SHIFT" + NL + "      {", emp);
         string empXml = Read(g, "HBMXML/CEMP.hbm.xml");
         Assert.DoesNotContain("<property name=\"DEPT_ID\"", empXml);
         Assert.Contains("<many-to-one name=\"DEPT\" class=\"Shop.CDEPT, Shop.Model\">" + NL + "<column name=\"DEPT_ID\" length=\"30\" /> ", empXml);
