@@ -26,7 +26,7 @@ CREATE TABLE emp_skill (
 CREATE INDEX ix_skill_since ON emp_skill (since); -- an index besides the key
 -- Its key lists the columns in another order than the key it refers to.
 CREATE TABLE skill_note (
-    note_id integer CONSTRAINT pk_skill_note PRIMARY KEY,
+    note_id varchar(12) CONSTRAINT pk_skill_note PRIMARY KEY, -- a key of character type
     skill_code varchar(10) NOT NULL,
     emp_id integer NOT NULL,
     body varchar(200),

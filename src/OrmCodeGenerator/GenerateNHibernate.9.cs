@@ -51,8 +51,33 @@ namespace OrmCodeGenerator
                 {
                     if (pkStructure.Rows.Count == 1)
                     {
-                        swMapper.WriteLine(@"<id name=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" type=""Int32""  length=""4"" unsaved-value=""0"">");
-                        swMapper.WriteLine("   <generator class=\"native\" />");
+                        foreach (DataRow pkColumn in tableField.Rows)
+                        {
+                            if (pkColumn["ColumnName"].ToString().ToLower() != pkStructure.Rows[0]["Column_Name"].ToString().ToLower())
+                                continue;
+                            switch (pkColumn["ColumnType"].ToString().ToLower())
+                            {
+                                case "char":
+                                case "nchar":
+                                case "varchar":
+                                case "varchar2":
+                                case "nvarchar":
+                                case "nvarchar2":
+                                    swMapper.WriteLine(@"<id name=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkColumn["length"].ToString() + @""">");
+                                    swMapper.WriteLine("   <generator class=\"assigned\" />");
+                                    break;
+                                case "number":
+                                case "numeric":
+                                case "decimal":
+                                    swMapper.WriteLine(@"<id name=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" type=""Decimal""  length=""" + pkColumn["length"].ToString() + @""" unsaved-value=""0"">");
+                                    swMapper.WriteLine("   <generator class=\"native\" />");
+                                    break;
+                                default:
+                                    swMapper.WriteLine(@"<id name=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" type=""Int32""  length=""4"" unsaved-value=""0"">");
+                                    swMapper.WriteLine("   <generator class=\"native\" />");
+                                    break;
+                            }
+                        }
                         swMapper.WriteLine("</id>");
 
                     }
@@ -62,39 +87,38 @@ namespace OrmCodeGenerator
                         {
                             if (pkc == 0)
                             {
-                                swMapper.WriteLine(@"<id name=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[0]["Column_Name"].ToString() + @""" type=""Int32"" length=""4"" unsaved-value=""0"">");
-                                swMapper.WriteLine("   <generator class=\"native\" />");
-                                swMapper.WriteLine("</id>");
                                 swMapper.WriteLine("<composite-id>");
-                                continue;
                             }
-                            if (tableField.Rows.Count == 1)
+                            foreach (DataRow pkColumn in tableField.Rows)
                             {
-                                switch (tableField.Rows[0]["ColumnName"].ToString().ToLower())
+                                if (pkColumn["ColumnName"].ToString().ToLower() != pkStructure.Rows[pkc]["Column_Name"].ToString().ToLower())
+                                    continue;
+                                switch (pkColumn["ColumnType"].ToString().ToLower())
                                 {
                                     case "int":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int32"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                    case "integer":
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int32"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "tinyint":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int32"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int32"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "smallint":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int32"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int32"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "bigint":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int64"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Int64"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "char":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "varchar":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "nchar":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "nvarchar":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkStructure.Rows[pkc]["length"].ToString() + @""" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" length=""" + pkColumn["length"].ToString() + @""" />");
                                         break;
                                     case "datetime":
                                         swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""DateTime"" />");
@@ -123,6 +147,7 @@ namespace OrmCodeGenerator
                                     case "text":
                                         swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" />");
                                         break;
+                                    case "rowid":
                                     case "varchar2":
                                         swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" />");
                                         break;
@@ -139,43 +164,47 @@ namespace OrmCodeGenerator
                                         swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Decimal"" />");
                                         break;
                                     case "binary":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Byte[]"" />");
                                         break;
                                     case "float":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Double"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Double"" />");
                                         break;
                                     case "image":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Byte[]"" />");
                                         break;
                                     case "long":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" />");
                                         break;
                                     case "blob":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                    case "raw":
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Byte[]"" />");
                                         break;
                                     case "clob":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" />");
                                         break;
                                     case "nclob":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""String"" />");
                                         break;
                                     case "bfile":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Byte[]"" />");
                                         break;
                                     case "urowid":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Byte[]"" />");
                                         break;
                                     case "real":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Single"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Single"" />");
                                         break;
                                     case "sql_variant":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Object "" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Object"" />");
                                         break;
                                     case "timestamp":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""DateTime"" />");
                                         break;
                                     case "varbinary":
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type="" Byte []"" />");
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Byte[]"" />");
+                                        break;
+                                    default:
+                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Object"" />");
                                         break;
 
                                 }
@@ -200,6 +229,7 @@ namespace OrmCodeGenerator
                     switch (dr["ColumnType"].ToString().ToLower())
                     {
                         case "int":
+                        case "integer":
                             swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Int32"" length=""" + dr["length"].ToString() + @""" />");
 
 
@@ -272,6 +302,10 @@ namespace OrmCodeGenerator
                             swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Guid"" length=""30"" />");
 
                             break;
+                        case "clob":
+                        case "nclob":
+                        case "long":
+                        case "rowid":
                         case "text":
                             swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""String"" />");
 
@@ -288,33 +322,41 @@ namespace OrmCodeGenerator
                             swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Decimal"" />");
 
                             break;
+                        case "blob":
+                        case "raw":
+                        case "bfile":
+                        case "urowid":
                         case "binary":
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type="" Byte []"" />");
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Byte[]"" />");
 
                             break;
                         case "float":
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type="" Double"" />");
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Double"" />");
 
                             break;
                         case "image":
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type="" Byte []"" />");
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Byte[]"" />");
 
                             break;
 
                         case "real":
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type="" Single"" />");
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Single"" />");
 
                             break;
                         case "sql_variant":
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type="" Object "" />");
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Object"" />");
 
                             break;
                         case "timestamp":
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type="" Byte []"" />");
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""DateTime"" />");
 
                             break;
                         case "varbinary":
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type="" Byte []"" />");
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Byte[]"" />");
+
+                            break;
+                        default:
+                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Object"" />");
 
                             break;
 

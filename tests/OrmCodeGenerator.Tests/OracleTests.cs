@@ -35,6 +35,10 @@ public class OracleSchema
 public class OracleTests : IClassFixture<OracleSchema>
 {
     static readonly string NL = Environment.NewLine;
+    // EMP_SKILL's key and SKILL_NOTE's, as the mapping writer writes them
+    static readonly string CompositeId = "<composite-id>" + NL + "<key-property name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\" />" + NL
+        + "<key-property name=\"SKILL_CODE\" column=\"SKILL_CODE\" type=\"String\" />" + NL + "</composite-id>";
+    static readonly string StringId = "<id name=\"NOTE_ID\" column=\"NOTE_ID\" type=\"String\" length=\"12\">" + NL + "   <generator class=\"assigned\" />";
 
     static GenerateNHibernate Generator(string pwd = "orm")
     {
@@ -126,13 +130,14 @@ public class OracleTests : IClassFixture<OracleSchema>
         Assert.Contains("      public  string GRADE" + NL, emp);
         Assert.Contains("      public  object SHIFT" + NL + "      {", emp);
         string empXml = Read(g, "HBMXML/EMP.hbm.xml");
-        Assert.Contains("<class name=\"Shop.EMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">", empXml);
-        foreach (string p in new[] { "DEPT_ID\" type=\"Decimal\"", "FULL_NAME\" type=\"String\" length=\"40\"", "GRADE\" type=\"String\" length=\"2\"", "RATING\" type=\" Double\"", "HIRED\" type=\"DateTime\"", "ACTIVE\" type=\"Decimal\"" })
+        Assert.Contains("<class name=\"Shop.EMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
+        foreach (string p in new[] { "DEPT_ID\" type=\"Decimal\"", "FULL_NAME\" type=\"String\" length=\"40\"", "GRADE\" type=\"String\" length=\"2\"", "NOTES\" type=\"String\"",
+                "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "HIRED\" type=\"DateTime\"", "ACTIVE\" type=\"Decimal\"", "SHIFT\" type=\"Object\"" })
             Assert.Contains("column=\"" + p + " />", empXml);
         string skillXml = Read(g, "HBMXML/EMP_SKILL.hbm.xml");
-        Assert.Contains("<id name=\"EMP_ID\" column=\"EMP_ID\"", skillXml);
-        Assert.DoesNotContain("<property name=\"SKILL_CODE\"", skillXml);
-        Assert.Contains("<property name=\"SINCE\" column=\"SINCE\" type=\"DateTime\" />", skillXml);
+        Assert.Contains("\" >" + NL + CompositeId, skillXml);
+        Assert.Contains(CompositeId + NL + "<property name=\"SINCE\" column=\"SINCE\" type=\"DateTime\" />" + NL + "</class>", skillXml);
+        Assert.Contains(StringId, Read(g, "HBMXML/SKILL_NOTE.hbm.xml"));
     }
 
     [Fact]
