@@ -46,8 +46,33 @@ namespace OrmCodeGenerator
                 {
                     if (PrimaryKeys.Rows.Count == 1)
                     {
-                        xmlFile.WriteLine("<id name=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">");
-                        xmlFile.WriteLine("   <generator class=\"native\" />");
+                        foreach (DataRow pkColumn in tableColumns.Rows)
+                        {
+                            if (pkColumn["ColumnName"].ToString().ToLower() != PrimaryKeys.Rows[0]["Column_Name"].ToString().ToLower())
+                                continue;
+                            switch (pkColumn["ColumnType"].ToString().ToLower())
+                            {
+                                case "char":
+                                case "nchar":
+                                case "varchar":
+                                case "varchar2":
+                                case "nvarchar":
+                                case "nvarchar2":
+                                    xmlFile.WriteLine("<id name=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + pkColumn["length"].ToString() + "\">");
+                                    xmlFile.WriteLine("   <generator class=\"assigned\" />");
+                                    break;
+                                case "number":
+                                case "numeric":
+                                case "decimal":
+                                    xmlFile.WriteLine("<id name=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" type=\"Decimal\"  length=\"" + pkColumn["length"].ToString() + "\" unsaved-value=\"0\">");
+                                    xmlFile.WriteLine("   <generator class=\"native\" />");
+                                    break;
+                                default:
+                                    xmlFile.WriteLine("<id name=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">");
+                                    xmlFile.WriteLine("   <generator class=\"native\" />");
+                                    break;
+                            }
+                        }
                         xmlFile.WriteLine("</id>");
                     }
                     else if (PrimaryKeys.Rows.Count > 1)
@@ -56,40 +81,38 @@ namespace OrmCodeGenerator
                         {
                             if (i == 0)
                             {
-                                xmlFile.WriteLine("<id name=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[0]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"4\" unsaved-value=\"0\">");
-                                xmlFile.WriteLine("   <generator class=\"native\" />");
-                                xmlFile.WriteLine("</id>");
                                 xmlFile.WriteLine("<composite-id>");
                             }
-                            else
+                            foreach (DataRow pkColumn in tableColumns.Rows)
                             {
-                                if (tableColumns.Rows.Count == 1)
+                                if (pkColumn["ColumnName"].ToString().ToLower() == PrimaryKeys.Rows[i]["Column_Name"].ToString().ToLower())
                                 {
-                                    switch (tableColumns.Rows[0]["ColumnName"].ToString().ToLower())
+                                    switch (pkColumn["ColumnType"].ToString().ToLower())
                                     {
                                         case "int":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                        case "integer":
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "tinyint":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "smallint":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "bigint":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int64\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Int64\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "char":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "varchar":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "nchar":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "nvarchar":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + PrimaryKeys.Rows[i]["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + pkColumn["length"].ToString() + "\" />");
                                             break;
                                         case "datetime":
                                             xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
@@ -118,6 +141,7 @@ namespace OrmCodeGenerator
                                         case "text":
                                             xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" />");
                                             break;
+                                        case "rowid":
                                         case "varchar2":
                                             xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" />");
                                             break;
@@ -134,43 +158,47 @@ namespace OrmCodeGenerator
                                             xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
                                             break;
                                         case "binary":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
                                             break;
                                         case "float":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Double\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Double\" />");
                                             break;
                                         case "image":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
                                             break;
                                         case "long":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" />");
                                             break;
                                         case "blob":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                        case "raw":
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
                                             break;
                                         case "clob":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" />");
                                             break;
                                         case "nclob":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"String\" />");
                                             break;
                                         case "bfile":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
                                             break;
                                         case "urowid":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
                                             break;
                                         case "real":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Single\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Single\" />");
                                             break;
                                         case "sql_variant":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Object \" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Object\" />");
                                             break;
                                         case "timestamp":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
                                             break;
                                         case "varbinary":
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\" Byte []\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
+                                            break;
+                                        default:
+                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Object\" />");
                                             break;
                                     }
                                 }
@@ -214,6 +242,7 @@ namespace OrmCodeGenerator
                     switch (dr["ColumnType"].ToString().ToLower())
                     {
                         case "int":
+                        case "integer":
                             xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + dr["length"].ToString() + "\" />");
                             break;
                         case "tinyint":
@@ -267,6 +296,10 @@ namespace OrmCodeGenerator
                         case "uniqueidentifier":
                             xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Guid\" length=\"30\" />");
                             break;
+                        case "clob":
+                        case "nclob":
+                        case "long":
+                        case "rowid":
                         case "text":
                             xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"String\" />");
                             break;
@@ -279,26 +312,33 @@ namespace OrmCodeGenerator
                         case "number":
                             xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Decimal\" />");
                             break;
+                        case "blob":
+                        case "raw":
+                        case "bfile":
+                        case "urowid":
                         case "binary":
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
                             break;
                         case "float":
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\" Double\" />");
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Double\" />");
                             break;
                         case "image":
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
                             break;
                         case "real":
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\" Single\" />");
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Single\" />");
                             break;
                         case "sql_variant":
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\" Object \" />");
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Object\" />");
                             break;
                         case "timestamp":
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"DateTime\" />");
                             break;
                         case "varbinary":
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\" Byte []\" />");
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
+                            break;
+                        default:
+                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Object\" />");
                             break;
                     }
                     #endregion

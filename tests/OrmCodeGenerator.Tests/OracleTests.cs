@@ -35,7 +35,7 @@ public class OracleSchema
 public class OracleTests : IClassFixture<OracleSchema>
 {
     static readonly string NL = Environment.NewLine;
-    // EMP_SKILL's key and SKILL_NOTE's, as the mapping writer writes them
+    // EMP_SKILL's key and SKILL_NOTE's, as both mapping writers write them
     static readonly string CompositeId = "<composite-id>" + NL + "<key-property name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\" />" + NL
         + "<key-property name=\"SKILL_CODE\" column=\"SKILL_CODE\" type=\"String\" />" + NL + "</composite-id>";
     static readonly string StringId = "<id name=\"NOTE_ID\" column=\"NOTE_ID\" type=\"String\" length=\"12\">" + NL + "   <generator class=\"assigned\" />";
@@ -159,10 +159,15 @@ public class OracleTests : IClassFixture<OracleSchema>
         Assert.Contains("      private decimal m_EMP_ID;", emp);
         Assert.Contains("      public  object SHIFT" + NL + "      {", emp);
         string empXml = Read(g, "HBMXML/CEMP.hbm.xml");
+        Assert.Contains("<class name=\"Shop.CEMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
         Assert.DoesNotContain("<property name=\"DEPT_ID\"", empXml);
+        foreach (string p in new[] { "NOTES\" type=\"String\"", "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "SHIFT\" type=\"Object\"" })
+            Assert.Contains("column=\"" + p + " />", empXml);
         Assert.Contains("<many-to-one name=\"DEPT\" class=\"Shop.CDEPT, Shop.Model\">" + NL + "<column name=\"DEPT_ID\" length=\"30\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP_SKILL\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"EMP_ID\" />" + NL
             + "<one-to-many class=\"Shop.CEMP_SKILL, Shop.Model\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"DEPT_ID\" />", Read(g, "HBMXML/CDEPT.hbm.xml"));
+        Assert.Contains("\" >" + NL + CompositeId, Read(g, "HBMXML/CEMP_SKILL.hbm.xml"));
+        Assert.Contains(StringId, Read(g, "HBMXML/CSKILL_NOTE.hbm.xml"));
     }
 }
