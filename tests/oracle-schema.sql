@@ -3,7 +3,7 @@
 DROP SCHEMA IF EXISTS oracle_dict CASCADE;
 DROP TABLE IF EXISTS skill_note, emp_skill, emp, dept CASCADE;
 CREATE TABLE dept (
-    dept_id integer CONSTRAINT pk_dept PRIMARY KEY,
+    id integer CONSTRAINT pk_dept PRIMARY KEY, -- named otherwise than EMP.DEPT_ID, which refers to it
     name varchar(50) NOT NULL,
     budget numeric(12, 2),
     opened date);

@@ -346,7 +346,7 @@ namespace OrmCodeGenerator
                 foreach (DataRow PKDataRow in FKDataTable.Rows)
                 {
                     xmlFile.WriteLine("<many-to-one name=\"" + PKDataRow["ParentTableName"].ToString() + "\" class=\"" + NameSpace + "." + ClassNamePrefixion + PKDataRow["ParentTableName"].ToString() + ", " + AssemblyName + "\">");
-                    xmlFile.WriteLine("<column name=\"" + PKDataRow["RColumnName"].ToString() + "\" length=\"30\" /> ");
+                    xmlFile.WriteLine("<column name=\"" + PKDataRow["ColumnName"].ToString() + "\" length=\"30\" /> ");
                     xmlFile.WriteLine("</many-to-one>");
                 }
                 //Generating Bag class members 

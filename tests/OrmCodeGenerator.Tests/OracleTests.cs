@@ -102,7 +102,7 @@ public class OracleTests : IClassFixture<OracleSchema>
                 "EMP NOTES CLOB 4000 Y", "EMP PHOTO BLOB 4000 Y", "EMP RATING FLOAT 22 Y", "EMP HIRED DATE 7 Y", "EMP ACTIVE NUMBER 22 Y", "EMP SHIFT INTERVAL 16 Y" },
             Rows(DataMarket.GetColumnsForOrcaleTable("EMP"), "TableName", "ColumnName", "ColumnType", "length", "isnullable"));
         Assert.Empty(DataMarket.GetColumnsForOrcaleTable(null).Rows);
-        Assert.Equal(new[] { "1 DEPT_ID NUMBER 22", "2 NAME VARCHAR2 50", "3 BUDGET NUMBER 22", "4 OPENED DATE 7" },
+        Assert.Equal(new[] { "1 ID NUMBER 22", "2 NAME VARCHAR2 50", "3 BUDGET NUMBER 22", "4 OPENED DATE 7" },
             Rows(DataMarket.GetColumnsInfo("DEPT"), "ColumnOrdinal", "ColumnName", "dataType", "ColumnSize"));
     }
 
@@ -114,7 +114,7 @@ public class OracleTests : IClassFixture<OracleSchema>
             Rows(DataMarket.GetTablePKOracle("EMP_SKILL"), "PKName", "Table_name", "Column_Name"));
         Assert.Equal(new[] { "FK_NOTE_SKILL SKILL_NOTE EMP_ID PK_EMP_SKILL EMP_SKILL EMP_ID", "FK_NOTE_SKILL SKILL_NOTE SKILL_CODE PK_EMP_SKILL EMP_SKILL SKILL_CODE" },
             Sorted(Rows(DataMarket.GetTableFKOracle("SKILL_NOTE"), "FKName", "TableName", "ColumnName", "ref_constraint", "ParentTableName", "RColumnName")));
-        Assert.Equal(new[] { "EMP DEPT_ID DEPT DEPT_ID", "EMP_SKILL EMP_ID EMP EMP_ID", "SKILL_NOTE EMP_ID EMP_SKILL EMP_ID", "SKILL_NOTE SKILL_CODE EMP_SKILL SKILL_CODE" },
+        Assert.Equal(new[] { "EMP DEPT_ID DEPT ID", "EMP_SKILL EMP_ID EMP EMP_ID", "SKILL_NOTE EMP_ID EMP_SKILL EMP_ID", "SKILL_NOTE SKILL_CODE EMP_SKILL SKILL_CODE" },
             Sorted(Rows(DataMarket.GetAllTableFKOracle("ORM"), "TableName", "ColumnName", "ParentTableName", "RColumnName")));
     }
 
