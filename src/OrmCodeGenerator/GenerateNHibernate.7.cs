@@ -37,7 +37,7 @@ namespace OrmCodeGenerator
                 string dynamicUpdate = "";
                 if (DynamicUpdate)
                     dynamicUpdate = "dynamic-update=\"true\"";
-                xmlFile.WriteLine("<class name=\"" + NameSpace + "." + ClassNamePrefixion + tableName + ", " + AssemblyName + "\" table=\"" + tableName + "\" " + dynamicUpdate + ">");
+                xmlFile.WriteLine("<class name=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + tableName + ", " + AssemblyName + "\" table=\"" + tableName + "\" " + dynamicUpdate + ">");
                 tableColumns = DataMarket.GetColumnsForOrcaleTable(tableName);
                 DataTable PrimaryKeys;
                 //Gettting the Primary keys of the table 
@@ -345,7 +345,7 @@ namespace OrmCodeGenerator
                 }
                 foreach (DataRow PKDataRow in FKDataTable.Rows)
                 {
-                    xmlFile.WriteLine("<many-to-one name=\"" + PKDataRow["ParentTableName"].ToString() + "\" class=\"" + NameSpace + "." + ClassNamePrefixion + PKDataRow["ParentTableName"].ToString() + ", " + AssemblyName + "\">");
+                    xmlFile.WriteLine("<many-to-one name=\"" + PKDataRow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + PKDataRow["ParentTableName"].ToString() + ", " + AssemblyName + "\">");
                     xmlFile.WriteLine("<column name=\"" + PKDataRow["ColumnName"].ToString() + "\" length=\"30\" /> ");
                     xmlFile.WriteLine("</many-to-one>");
                 }
@@ -357,7 +357,7 @@ namespace OrmCodeGenerator
                     {
                         xmlFile.WriteLine("<bag name=\"" + dr["TableName"].ToString() + "\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">");
                         xmlFile.WriteLine("<key column=\"" + dr["ColumnName"].ToString() + "\" />");
-                        xmlFile.WriteLine("<one-to-many class=\"" + NameSpace + "." + ClassNamePrefixion + dr["TableName"].ToString() + ", " + AssemblyName + "\" /> ");
+                        xmlFile.WriteLine("<one-to-many class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + dr["TableName"].ToString() + ", " + AssemblyName + "\" /> ");
                         xmlFile.WriteLine("</bag>");
                     }
                 }

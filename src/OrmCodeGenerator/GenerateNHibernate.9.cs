@@ -42,7 +42,7 @@ namespace OrmCodeGenerator
                 string dynamicUpdateString = "";
                 if (DynamicUpdate == true)
                     dynamicUpdateString = @"dynamic-update=""true""";
-                swMapper.WriteLine(@"<class name=""" + NameSpace + "." + ClassNamePrefixion + tablename + @", " + AssemblyName+@""" table=""" + tablename + @""" " + dynamicUpdateString + @">");
+                swMapper.WriteLine(@"<class name=""" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + tablename + @", " + AssemblyName+@""" table=""" + tablename + @""" " + dynamicUpdateString + @">");
                 tableField = DataMarket.GetColumnsForOrcaleTable(tablename);
                 DataTable pkStructure = DataMarket.GetTablePKOracle(tablename);
                 int fieldCount = tableField.Rows.Count;

@@ -147,6 +147,7 @@ public class OracleTests : IClassFixture<OracleSchema>
         g.RalationMapping = true;
         g.ClassNamePrefixion = "C";
         g.MemberVariablePrefixion = "m_";
+        g.NameSpace = "";
         Generated(g);
         string dept = Read(g, "CDEPT.cs"), emp = Read(g, "CEMP.cs");
         Assert.Contains("      protected IList m_EMP;", dept);
@@ -159,13 +160,13 @@ public class OracleTests : IClassFixture<OracleSchema>
         Assert.Contains("      private decimal m_EMP_ID;", emp);
         Assert.Contains("      public  object SHIFT" + NL + "      {", emp);
         string empXml = Read(g, "HBMXML/CEMP.hbm.xml");
-        Assert.Contains("<class name=\"Shop.CEMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
+        Assert.Contains("<class name=\"CEMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
         Assert.DoesNotContain("<property name=\"DEPT_ID\"", empXml);
         foreach (string p in new[] { "NOTES\" type=\"String\"", "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "SHIFT\" type=\"Object\"" })
             Assert.Contains("column=\"" + p + " />", empXml);
-        Assert.Contains("<many-to-one name=\"DEPT\" class=\"Shop.CDEPT, Shop.Model\">" + NL + "<column name=\"DEPT_ID\" length=\"30\" /> ", empXml);
+        Assert.Contains("<many-to-one name=\"DEPT\" class=\"CDEPT, Shop.Model\">" + NL + "<column name=\"DEPT_ID\" length=\"30\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP_SKILL\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"EMP_ID\" />" + NL
-            + "<one-to-many class=\"Shop.CEMP_SKILL, Shop.Model\" /> ", empXml);
+            + "<one-to-many class=\"CEMP_SKILL, Shop.Model\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"DEPT_ID\" />", Read(g, "HBMXML/CDEPT.hbm.xml"));
         Assert.Contains("\" >" + NL + CompositeId, Read(g, "HBMXML/CEMP_SKILL.hbm.xml"));
         Assert.Contains(StringId, Read(g, "HBMXML/CSKILL_NOTE.hbm.xml"));
