@@ -369,8 +369,8 @@ namespace OrmCodeGenerator
                 swMapper.Flush();
                 swMapper.Close();
                 swMapper.Dispose();
-                updateUi("Config files generated", 100);
             }
+            updateUi("Config files generated", 100);
 
         }
         #endregion
