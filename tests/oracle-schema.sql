@@ -3,7 +3,7 @@
 DROP SCHEMA IF EXISTS oracle_dict CASCADE;
 DROP TABLE IF EXISTS skill_note, emp_skill, emp, dept CASCADE;
 CREATE TABLE dept (
-    dept_id integer CONSTRAINT pk_dept PRIMARY KEY,
+    id integer CONSTRAINT pk_dept PRIMARY KEY, -- named otherwise than EMP.DEPT_ID, which refers to it
     name varchar(50) NOT NULL,
     budget numeric(12, 2),
     opened date);
@@ -16,15 +16,17 @@ CREATE TABLE emp (
     photo bytea,
     rating double precision,
     hired timestamp,
-    active boolean);
+    active boolean,
+    shift interval); -- INTERVAL, a type the writers don't list
 CREATE TABLE emp_skill (
     emp_id integer CONSTRAINT fk_skill_emp REFERENCES emp,
     skill_code varchar(10),
     since date,
     CONSTRAINT pk_emp_skill PRIMARY KEY (emp_id, skill_code));
+CREATE INDEX ix_skill_since ON emp_skill (since); -- an index besides the key
 -- Its key lists the columns in another order than the key it refers to.
 CREATE TABLE skill_note (
-    note_id integer CONSTRAINT pk_skill_note PRIMARY KEY,
+    note_id varchar(12) CONSTRAINT pk_skill_note PRIMARY KEY, -- a key of character type
     skill_code varchar(10) NOT NULL,
     emp_id integer NOT NULL,
     body varchar(200),

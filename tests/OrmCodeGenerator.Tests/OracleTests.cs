@@ -35,6 +35,10 @@ public class OracleSchema
 public class OracleTests : IClassFixture<OracleSchema>
 {
     static readonly string NL = Environment.NewLine;
+    // EMP_SKILL's key and SKILL_NOTE's, as both mapping writers write them
+    static readonly string CompositeId = "<composite-id>" + NL + "<key-property name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\" />" + NL
+        + "<key-property name=\"SKILL_CODE\" column=\"SKILL_CODE\" type=\"String\" />" + NL + "</composite-id>";
+    static readonly string StringId = "<id name=\"NOTE_ID\" column=\"NOTE_ID\" type=\"String\" length=\"12\">" + NL + "   <generator class=\"assigned\" />";
 
     static GenerateNHibernate Generator(string pwd = "orm")
     {
@@ -95,10 +99,10 @@ public class OracleTests : IClassFixture<OracleSchema>
         Connected();
         Assert.Equal(new[] { "DEPT", "EMP", "EMP_SKILL", "SKILL_NOTE" }, Sorted(Rows(DataMarket.GetOracleTable(), "Tname")));
         Assert.Equal(new[] { "EMP EMP_ID NUMBER 22 N", "EMP DEPT_ID NUMBER 22 N", "EMP FULL_NAME VARCHAR2 40 N", "EMP GRADE CHAR 2 Y",
-                "EMP NOTES CLOB 4000 Y", "EMP PHOTO BLOB 4000 Y", "EMP RATING FLOAT 22 Y", "EMP HIRED DATE 7 Y", "EMP ACTIVE NUMBER 22 Y" },
+                "EMP NOTES CLOB 4000 Y", "EMP PHOTO BLOB 4000 Y", "EMP RATING FLOAT 22 Y", "EMP HIRED DATE 7 Y", "EMP ACTIVE NUMBER 22 Y", "EMP SHIFT INTERVAL 16 Y" },
             Rows(DataMarket.GetColumnsForOrcaleTable("EMP"), "TableName", "ColumnName", "ColumnType", "length", "isnullable"));
         Assert.Empty(DataMarket.GetColumnsForOrcaleTable(null).Rows);
-        Assert.Equal(new[] { "1 DEPT_ID NUMBER 22", "2 NAME VARCHAR2 50", "3 BUDGET NUMBER 22", "4 OPENED DATE 7" },
+        Assert.Equal(new[] { "1 ID NUMBER 22", "2 NAME VARCHAR2 50", "3 BUDGET NUMBER 22", "4 OPENED DATE 7" },
             Rows(DataMarket.GetColumnsInfo("DEPT"), "ColumnOrdinal", "ColumnName", "dataType", "ColumnSize"));
     }
 
@@ -110,7 +114,7 @@ public class OracleTests : IClassFixture<OracleSchema>
             Rows(DataMarket.GetTablePKOracle("EMP_SKILL"), "PKName", "Table_name", "Column_Name"));
         Assert.Equal(new[] { "FK_NOTE_SKILL SKILL_NOTE EMP_ID PK_EMP_SKILL EMP_SKILL EMP_ID", "FK_NOTE_SKILL SKILL_NOTE SKILL_CODE PK_EMP_SKILL EMP_SKILL SKILL_CODE" },
             Sorted(Rows(DataMarket.GetTableFKOracle("SKILL_NOTE"), "FKName", "TableName", "ColumnName", "ref_constraint", "ParentTableName", "RColumnName")));
-        Assert.Equal(new[] { "EMP DEPT_ID DEPT DEPT_ID", "EMP_SKILL EMP_ID EMP EMP_ID", "SKILL_NOTE EMP_ID EMP_SKILL EMP_ID", "SKILL_NOTE SKILL_CODE EMP_SKILL SKILL_CODE" },
+        Assert.Equal(new[] { "EMP DEPT_ID DEPT ID", "EMP_SKILL EMP_ID EMP EMP_ID", "SKILL_NOTE EMP_ID EMP_SKILL EMP_ID", "SKILL_NOTE SKILL_CODE EMP_SKILL SKILL_CODE" },
             Sorted(Rows(DataMarket.GetAllTableFKOracle("ORM"), "TableName", "ColumnName", "ParentTableName", "RColumnName")));
     }
 
@@ -120,17 +124,20 @@ public class OracleTests : IClassFixture<OracleSchema>
         GenerateNHibernate g = Generated(Connected());
         Assert.Equal(8, Directory.GetFiles(g.OutPutFolderPath, "*", SearchOption.AllDirectories).Length);
         string emp = Read(g, "EMP.cs");
-        Assert.Contains("public EMP(decimal EMP_ID,decimal DEPT_ID,string FULL_NAME,string GRADE,byte[] NOTES,byte[] PHOTO,double RATING,DateTime HIRED,decimal ACTIVE)", emp);
+        Assert.Contains("public EMP(decimal EMP_ID,decimal DEPT_ID,string FULL_NAME,string GRADE,string NOTES,byte[] PHOTO,double RATING,DateTime HIRED,decimal ACTIVE,object SHIFT)", emp);
         Assert.Contains("      private DateTime HIRED;", emp);
+        Assert.Contains("      private string NOTES;", emp);
         Assert.Contains("      public  string GRADE" + NL, emp);
+        Assert.Contains("      public  object SHIFT" + NL + "      {", emp);
         string empXml = Read(g, "HBMXML/EMP.hbm.xml");
-        Assert.Contains("<class name=\"Shop.EMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Int32\"  length=\"4\" unsaved-value=\"0\">", empXml);
-        foreach (string p in new[] { "DEPT_ID\" type=\"Decimal\"", "FULL_NAME\" type=\"String\" length=\"40\"", "GRADE\" type=\"String\" length=\"2\"", "RATING\" type=\" Double\"", "HIRED\" type=\"DateTime\"", "ACTIVE\" type=\"Decimal\"" })
+        Assert.Contains("<class name=\"Shop.EMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
+        foreach (string p in new[] { "DEPT_ID\" type=\"Decimal\"", "FULL_NAME\" type=\"String\" length=\"40\"", "GRADE\" type=\"String\" length=\"2\"", "NOTES\" type=\"String\"",
+                "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "HIRED\" type=\"DateTime\"", "ACTIVE\" type=\"Decimal\"", "SHIFT\" type=\"Object\"" })
             Assert.Contains("column=\"" + p + " />", empXml);
         string skillXml = Read(g, "HBMXML/EMP_SKILL.hbm.xml");
-        Assert.Contains("<id name=\"EMP_ID\" column=\"EMP_ID\"", skillXml);
-        Assert.DoesNotContain("<property name=\"SKILL_CODE\"", skillXml);
-        Assert.Contains("<property name=\"SINCE\" column=\"SINCE\" type=\"DateTime\" />", skillXml);
+        Assert.Contains("\" >" + NL + CompositeId, skillXml);
+        Assert.Contains(CompositeId + NL + "<property name=\"SINCE\" column=\"SINCE\" type=\"DateTime\" />" + NL + "</class>", skillXml);
+        Assert.Contains(StringId, Read(g, "HBMXML/SKILL_NOTE.hbm.xml"));
     }
 
     [Fact]
@@ -140,19 +147,28 @@ public class OracleTests : IClassFixture<OracleSchema>
         g.RalationMapping = true;
         g.ClassNamePrefixion = "C";
         g.MemberVariablePrefixion = "m_";
+        g.NameSpace = "";
         Generated(g);
         string dept = Read(g, "CDEPT.cs"), emp = Read(g, "CEMP.cs");
         Assert.Contains("      protected IList m_EMP;", dept);
         Assert.Contains("      public IList EMP" + NL + "      {" + NL + "         get {  return m_EMP; }", dept);
+        Assert.Contains("      public CEMP(decimal EMP_ID,CDEPT DEPT,string FULL_NAME,string GRADE,string NOTES,byte[] PHOTO,double RATING,DateTime HIRED,decimal ACTIVE,object SHIFT)"
+            + NL + "      {" + NL + "         this.m_EMP_ID=EMP_ID;" + NL + "         this.m_DEPT=DEPT;", emp);
         Assert.Contains("      protected CDEPT m_DEPT;", emp);
         Assert.Contains("      public  CDEPT DEPT" + NL, emp);
         Assert.DoesNotContain("private decimal m_DEPT_ID;", emp);
         Assert.Contains("      private decimal m_EMP_ID;", emp);
+        Assert.Contains("      public  object SHIFT" + NL + "      {", emp);
         string empXml = Read(g, "HBMXML/CEMP.hbm.xml");
+        Assert.Contains("<class name=\"CEMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
         Assert.DoesNotContain("<property name=\"DEPT_ID\"", empXml);
-        Assert.Contains("<many-to-one name=\"DEPT\" class=\"Shop.CDEPT, Shop.Model\">" + NL + "<column name=\"DEPT_ID\" length=\"30\" /> ", empXml);
+        foreach (string p in new[] { "NOTES\" type=\"String\"", "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "SHIFT\" type=\"Object\"" })
+            Assert.Contains("column=\"" + p + " />", empXml);
+        Assert.Contains("<many-to-one name=\"DEPT\" class=\"CDEPT, Shop.Model\">" + NL + "<column name=\"DEPT_ID\" length=\"30\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP_SKILL\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"EMP_ID\" />" + NL
-            + "<one-to-many class=\"Shop.CEMP_SKILL, Shop.Model\" /> ", empXml);
+            + "<one-to-many class=\"CEMP_SKILL, Shop.Model\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"DEPT_ID\" />", Read(g, "HBMXML/CDEPT.hbm.xml"));
+        Assert.Contains("\" >" + NL + CompositeId, Read(g, "HBMXML/CEMP_SKILL.hbm.xml"));
+        Assert.Contains(StringId, Read(g, "HBMXML/CSKILL_NOTE.hbm.xml"));
     }
 }
