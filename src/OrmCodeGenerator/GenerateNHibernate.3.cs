@@ -339,9 +339,14 @@ namespace OrmCodeGenerator
                 //ManyToOne
                 foreach (DataRow drrow in FKDataTable.Rows)
                 {
-
-
-                    DaoInterface.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\">");
+                    // A key column is written through the id, so its many-to-one only reads it.
+                    string strReadOnly = "";
+                    foreach (DataRow drrowpk in tblSchemaPK.Rows)
+                    {
+                        if (drrow["ColumnName"].ToString().ToLower() == drrowpk["Column_Name"].ToString().ToLower())
+                            strReadOnly = " insert=\"false\" update=\"false\"";
+                    }
+                    DaoInterface.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\"" + strReadOnly + ">");
                     DaoInterface.WriteLine("<column name=\"" + drrow["ColumnName"].ToString() + "\" length=\"30\" /> ");
                     DaoInterface.WriteLine("</many-to-one>");
 

@@ -197,9 +197,6 @@ namespace OrmCodeGenerator
                                         case "varbinary":
                                             xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
                                             break;
-                                        default:
-                                            xmlFile.WriteLine("<key-property name=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" column=\"" + PrimaryKeys.Rows[i]["Column_Name"].ToString() + "\" type=\"Object\" />");
-                                            break;
                                     }
                                 }
                             }
@@ -337,15 +334,19 @@ namespace OrmCodeGenerator
                         case "varbinary":
                             xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
                             break;
-                        default:
-                            xmlFile.WriteLine("<property name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"Object\" />");
-                            break;
                     }
                     #endregion
                 }
                 foreach (DataRow PKDataRow in FKDataTable.Rows)
                 {
-                    xmlFile.WriteLine("<many-to-one name=\"" + PKDataRow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + PKDataRow["ParentTableName"].ToString() + ", " + AssemblyName + "\">");
+                    // A key column is written through the id, so its many-to-one only reads it.
+                    string readOnly = "";
+                    foreach (DataRow pkRow in PrimaryKeys.Rows)
+                    {
+                        if (PKDataRow["ColumnName"].ToString().ToLower() == pkRow["Column_Name"].ToString().ToLower())
+                            readOnly = " insert=\"false\" update=\"false\"";
+                    }
+                    xmlFile.WriteLine("<many-to-one name=\"" + PKDataRow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + PKDataRow["ParentTableName"].ToString() + ", " + AssemblyName + "\"" + readOnly + ">");
                     xmlFile.WriteLine("<column name=\"" + PKDataRow["ColumnName"].ToString() + "\" length=\"30\" /> ");
                     xmlFile.WriteLine("</many-to-one>");
                 }

@@ -203,9 +203,6 @@ namespace OrmCodeGenerator
                                     case "varbinary":
                                         swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Byte[]"" />");
                                         break;
-                                    default:
-                                        swMapper.WriteLine(@"<key-property name=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" column=""" + pkStructure.Rows[pkc]["Column_Name"].ToString() + @""" type=""Object"" />");
-                                        break;
 
                                 }
                             }
@@ -353,10 +350,6 @@ namespace OrmCodeGenerator
                             break;
                         case "varbinary":
                             swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Byte[]"" />");
-
-                            break;
-                        default:
-                            swMapper.WriteLine(@"<property name=""" + dr["ColumnName"].ToString() + @""" column=""" + dr["ColumnName"].ToString() + @""" type=""Object"" />");
 
                             break;
 

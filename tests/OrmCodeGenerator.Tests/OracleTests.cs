@@ -132,7 +132,7 @@ public class OracleTests : IClassFixture<OracleSchema>
         string empXml = Read(g, "HBMXML/EMP.hbm.xml");
         Assert.Contains("<class name=\"Shop.EMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
         foreach (string p in new[] { "DEPT_ID\" type=\"Decimal\"", "FULL_NAME\" type=\"String\" length=\"40\"", "GRADE\" type=\"String\" length=\"2\"", "NOTES\" type=\"String\"",
-                "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "HIRED\" type=\"DateTime\"", "ACTIVE\" type=\"Decimal\"", "SHIFT\" type=\"Object\"" })
+                "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "HIRED\" type=\"DateTime\"", "ACTIVE\" type=\"Decimal\"" })
             Assert.Contains("column=\"" + p + " />", empXml);
         string skillXml = Read(g, "HBMXML/EMP_SKILL.hbm.xml");
         Assert.Contains("\" >" + NL + CompositeId, skillXml);
@@ -162,13 +162,15 @@ public class OracleTests : IClassFixture<OracleSchema>
         string empXml = Read(g, "HBMXML/CEMP.hbm.xml");
         Assert.Contains("<class name=\"CEMP, Shop.Model\" table=\"EMP\" >" + NL + "<id name=\"EMP_ID\" column=\"EMP_ID\" type=\"Decimal\"  length=\"22\" unsaved-value=\"0\">", empXml);
         Assert.DoesNotContain("<property name=\"DEPT_ID\"", empXml);
-        foreach (string p in new[] { "NOTES\" type=\"String\"", "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"", "SHIFT\" type=\"Object\"" })
+        foreach (string p in new[] { "NOTES\" type=\"String\"", "PHOTO\" type=\"Byte[]\"", "RATING\" type=\"Double\"" })
             Assert.Contains("column=\"" + p + " />", empXml);
         Assert.Contains("<many-to-one name=\"DEPT\" class=\"CDEPT, Shop.Model\">" + NL + "<column name=\"DEPT_ID\" length=\"30\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP_SKILL\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"EMP_ID\" />" + NL
             + "<one-to-many class=\"CEMP_SKILL, Shop.Model\" /> ", empXml);
         Assert.Contains("<bag name=\"EMP\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">" + NL + "<key column=\"DEPT_ID\" />", Read(g, "HBMXML/CDEPT.hbm.xml"));
-        Assert.Contains("\" >" + NL + CompositeId, Read(g, "HBMXML/CEMP_SKILL.hbm.xml"));
+        string skillXml = Read(g, "HBMXML/CEMP_SKILL.hbm.xml");
+        Assert.Contains("\" >" + NL + CompositeId, skillXml);
+        Assert.Contains("<many-to-one name=\"EMP\" class=\"CEMP, Shop.Model\" insert=\"false\" update=\"false\">", skillXml);
         Assert.Contains(StringId, Read(g, "HBMXML/CSKILL_NOTE.hbm.xml"));
     }
 }

@@ -236,6 +236,7 @@ public class SqlServerTests : IClassFixture<SqlServerFixture>
             Assert.Contains("      public orders(int order_id,customer customer,decimal total)", ordersClass);
             Assert.Contains("         this.customer=customer;", ordersClass);
             Assert.Contains("<many-to-one name=\"note\" class=\"note, Shop\">" + Environment.NewLine + "<column name=\"note_code\" length=\"30\" /> ", File.ReadAllText(Path.Combine(dir, "HBMXML", "tag.hbm.xml")));
+            Assert.Contains("<many-to-one name=\"orders\" class=\"orders, Shop\" insert=\"false\" update=\"false\">", orderLine);
             Assert.Contains("      protected IList order_line;", ordersClass);
             Assert.Contains("      public IList order_line", ordersClass);
         }
