@@ -25,7 +25,6 @@ namespace OrmCodeGenerator
                     sw = new StreamWriter(OutPutFolderPath + "\\" + ClassNamePrefixion + tablename + ".cs", false, Encoding.GetEncoding("utf-8"));
 
                 DataTable dt = null;
-                DataRow dr = null;
                 sw.WriteLine("using System;");
                 sw.WriteLine("using System.Collections;");
                 sw.WriteLine("");
@@ -60,9 +59,8 @@ namespace OrmCodeGenerator
 
                 this.updateUi("Writing fields for Class " + tablename, 0);
 
-                foreach (DataRow tempLoopVar_dr in dt.Rows)
+                foreach (DataRow dr in dt.Rows)
                 {
-                    dr = tempLoopVar_dr;
                     switch (dr["DataType"].ToString().Substring(dr["DataType"].ToString().LastIndexOf(".") + 1).ToLower())
                     {
                         case "int16":
@@ -106,9 +104,8 @@ namespace OrmCodeGenerator
                 else
                     virtualModifier = " ";
 
-                foreach (DataRow tempLoopVar_dr in dt.Rows)
+                foreach (DataRow dr in dt.Rows)
                 {
-                    dr = tempLoopVar_dr;
                     switch (dr["DataType"].ToString().Substring(dr["DataType"].ToString().LastIndexOf(".") + 1).ToLower())
                     {
                         case "int64":
@@ -195,11 +192,8 @@ namespace OrmCodeGenerator
 
                 int keyCounter = 0;
 
-                DataRow dr;
-
-                foreach (DataRow tempLoopVar_dr in dt.Rows)
+                foreach (DataRow dr in dt.Rows)
                 {
-                    dr = tempLoopVar_dr;
                     if (Convert.ToBoolean(dr["IsKey"]))
                     {
                         keyCounter++;
@@ -211,9 +205,8 @@ namespace OrmCodeGenerator
                 if (keyCounter > 1)
                 {
                     sw.WriteLine("<composite-id>");
-                    foreach (DataRow tempLoopVar_dr in dt.Rows)
+                    foreach (DataRow dr in dt.Rows)
                     {
-                        dr = tempLoopVar_dr;
                         if (Convert.ToBoolean(dr["IsKey"]))
                         {
                             dataType = dr["DataType"].ToString().Substring(dr["DataType"].ToString().LastIndexOf(".") + 1).ToLower();
@@ -243,9 +236,8 @@ namespace OrmCodeGenerator
                 }
                 else if (keyCounter == 1)
                 {
-                    foreach (DataRow tempLoopVar_dr in dt.Rows)
+                    foreach (DataRow dr in dt.Rows)
                     {
-                        dr = tempLoopVar_dr;
                         if (Convert.ToBoolean(dr["IsKey"]) && Convert.ToBoolean(dr["IsAutoIncrement"]))
                         {
                             sw.WriteLine("<id name=\"" + dr["ColumnName"].ToString() + "\" column=\"" + dr["ColumnName"].ToString() + "\" type=\"" + dr["DataType"].ToString().Substring(dr["DataType"].ToString().LastIndexOf(".") + 1) + "\" unsaved-value=\"0\">");
@@ -268,9 +260,8 @@ namespace OrmCodeGenerator
                 }
 
 
-                foreach (DataRow tempLoopVar_dr in dt.Rows)
+                foreach (DataRow dr in dt.Rows)
                 {
-                    dr = tempLoopVar_dr;
                     if (Convert.ToBoolean(dr["IsKey"]))
                     {
 

@@ -45,7 +45,6 @@ namespace OrmCodeGenerator
                 swMapper.WriteLine(@"<class name=""" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + tablename + @", " + AssemblyName+@""" table=""" + tablename + @""" " + dynamicUpdateString + @">");
                 tableField = DataMarket.GetColumnsForOrcaleTable(tablename);
                 DataTable pkStructure = DataMarket.GetTablePKOracle(tablename);
-                int fieldCount = tableField.Rows.Count;
 
                 if (pkStructure.Rows.Count > 0)
                 {
