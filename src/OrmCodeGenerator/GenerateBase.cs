@@ -32,11 +32,11 @@ namespace OrmCodeGenerator
         /// Backs ServerName, which becomes Server, Data Source or Host depending on the provider;
         /// Access strings use AccessFilePath instead.
         /// </summary>
-        private string M_ServerIp = string.Empty;    
+        private string M_ServerName = string.Empty;    
                 public string ServerName
                 {
-                    get { return M_ServerIp; }
-                    set { M_ServerIp = value; }
+                    get { return M_ServerName; }
+                    set { M_ServerName = value; }
                 }
                 /// <summary>
                 /// Selects the top-level branch in both TestConnection and ReturnConnectionString;

@@ -119,10 +119,10 @@ namespace OrmCodeGenerator
                 // Counts the rows visited so far. The case arms compare it with dt.Rows.Count to
                 // leave the comma off the last row; for example, columns Id int, Name nvarchar and
                 // Active bit give "(int Id,string Name,bool Active)".
-                Int32 iProviderValueCount = 0;
+                Int32 columnIndex = 0;
                 foreach (DataRow dr in dt.Rows)
                 {
-                    iProviderValueCount++;
+                    columnIndex++;
                     // The type name is lowercased first, so "NVarChar" and "nvarchar" hit the same
                     // arm. bigint gives long and the other integer types int, money and numeric
                     // types give decimal, float gives double, real gives Single, date types give
@@ -131,34 +131,34 @@ namespace OrmCodeGenerator
                     // uniqueidentifier gives Guid.
                     switch (dr["ColumnType"].ToString().ToLower())
                     {
-                        case "int": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("int " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("int " + dr["ColumnName"].ToString() + ""); } break;
-                        case "bigint": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("long " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("long " + dr["ColumnName"].ToString() + ""); } break;
+                        case "int": if (columnIndex < dt.Rows.Count) { sbParas.Append("int " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("int " + dr["ColumnName"].ToString() + ""); } break;
+                        case "bigint": if (columnIndex < dt.Rows.Count) { sbParas.Append("long " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("long " + dr["ColumnName"].ToString() + ""); } break;
                         case "tinyint":
-                        case "smallint": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("int " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("int " + dr["ColumnName"].ToString() + ""); } break;
-                        case "smallmoney": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
-                        case "money": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
-                        case "numeric": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
-                        case "decimal": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
-                        case "float": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("double " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("double " + dr["ColumnName"].ToString() + ""); } break;
-                        case "real": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("Single " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("Single " + dr["ColumnName"].ToString() + ""); } break;
-                        case "smalldatetime": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ""); } break;
-                        case "datetime": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ""); } break;
-                        case "timestamp": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
-                        case "char": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
-                        case "text": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
-                        case "varchar": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
-                        case "nchar": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
-                        case "ntext": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
-                        case "nvarchar": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
-                        case "binary": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
-                        case "varbinary": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
-                        case "image": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
-                        case "bit": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("bool " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("bool " + dr["ColumnName"].ToString() + ""); } break;
-                        case "variant": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("object " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("object " + dr["ColumnName"].ToString() + ""); } break;
-                        case "uniqueidentifier": if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("Guid " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("Guid " + dr["ColumnName"].ToString() + ""); } break;
+                        case "smallint": if (columnIndex < dt.Rows.Count) { sbParas.Append("int " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("int " + dr["ColumnName"].ToString() + ""); } break;
+                        case "smallmoney": if (columnIndex < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
+                        case "money": if (columnIndex < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
+                        case "numeric": if (columnIndex < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
+                        case "decimal": if (columnIndex < dt.Rows.Count) { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("decimal " + dr["ColumnName"].ToString() + ""); } break;
+                        case "float": if (columnIndex < dt.Rows.Count) { sbParas.Append("double " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("double " + dr["ColumnName"].ToString() + ""); } break;
+                        case "real": if (columnIndex < dt.Rows.Count) { sbParas.Append("Single " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("Single " + dr["ColumnName"].ToString() + ""); } break;
+                        case "smalldatetime": if (columnIndex < dt.Rows.Count) { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ""); } break;
+                        case "datetime": if (columnIndex < dt.Rows.Count) { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("DateTime " + dr["ColumnName"].ToString() + ""); } break;
+                        case "timestamp": if (columnIndex < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
+                        case "char": if (columnIndex < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
+                        case "text": if (columnIndex < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
+                        case "varchar": if (columnIndex < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
+                        case "nchar": if (columnIndex < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
+                        case "ntext": if (columnIndex < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
+                        case "nvarchar": if (columnIndex < dt.Rows.Count) { sbParas.Append("string " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("string " + dr["ColumnName"].ToString() + ""); } break;
+                        case "binary": if (columnIndex < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
+                        case "varbinary": if (columnIndex < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
+                        case "image": if (columnIndex < dt.Rows.Count) { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("byte[] " + dr["ColumnName"].ToString() + ""); } break;
+                        case "bit": if (columnIndex < dt.Rows.Count) { sbParas.Append("bool " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("bool " + dr["ColumnName"].ToString() + ""); } break;
+                        case "variant": if (columnIndex < dt.Rows.Count) { sbParas.Append("object " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("object " + dr["ColumnName"].ToString() + ""); } break;
+                        case "uniqueidentifier": if (columnIndex < dt.Rows.Count) { sbParas.Append("Guid " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("Guid " + dr["ColumnName"].ToString() + ""); } break;
                         // A type name that matches no arm gives object, as variant does, so every
                         // row has its parameter.
-                        default: if (iProviderValueCount < dt.Rows.Count) { sbParas.Append("object " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("object " + dr["ColumnName"].ToString() + ""); } break;
+                        default: if (columnIndex < dt.Rows.Count) { sbParas.Append("object " + dr["ColumnName"].ToString() + ","); } else { sbParas.Append("object " + dr["ColumnName"].ToString() + ""); } break;
                     }
                 }
                 // The closing parenthesis is added once after the loop, so a table with no rows

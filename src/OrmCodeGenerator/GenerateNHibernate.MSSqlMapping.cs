@@ -34,13 +34,13 @@ namespace OrmCodeGenerator
                 {
                     w.WriteLine("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"false\">");
                 }
-                string du = "";
+                string dynamicUpdate = "";
                 if (this.DynamicUpdate)
                 {
-                    du = "dynamic-update=\"true\"";
+                    dynamicUpdate = "dynamic-update=\"true\"";
                 }
-                w.WriteLine("<class name=\"" + (this.NameSpace != "" ? this.NameSpace + "." : "") + this.ClassNamePrefixion + tableName + ", " + this.AssemblyName + "\" table=\"" + tableName + "\" " + du + ">");
-                DataTable tdt = DataMarket.GetColumnsForTable(tableName);
+                w.WriteLine("<class name=\"" + (this.NameSpace != "" ? this.NameSpace + "." : "") + this.ClassNamePrefixion + tableName + ", " + this.AssemblyName + "\" table=\"" + tableName + "\" " + dynamicUpdate + ">");
+                DataTable columns = DataMarket.GetColumnsForTable(tableName);
                 pk = DataMarket.GetTablePK(tableName);
 
                 if (pk.Rows.Count > 0)
@@ -50,7 +50,7 @@ namespace OrmCodeGenerator
                         // The id takes the key column's type: the database generates integer keys,
                         // NHibernate a uniqueidentifier, and any other key is assigned.
                         string idType = "String", idGenerator = "assigned", idLength = "";
-                        foreach (DataRow kc in tdt.Rows)
+                        foreach (DataRow kc in columns.Rows)
                         {
                             if (kc["ColumnName"].ToString().ToLower() == pk.Rows[0]["Column_Name"].ToString().ToLower())
                             {
@@ -79,7 +79,7 @@ namespace OrmCodeGenerator
 
                             }
                             // Every key column is a key-property, typed by its own column's row.
-                            foreach (DataRow kc in tdt.Rows)
+                            foreach (DataRow kc in columns.Rows)
                             {
 
                                 if (kc["ColumnName"].ToString().ToLower() == pk.Rows[i2]["Column_Name"].ToString().ToLower())
@@ -197,21 +197,21 @@ namespace OrmCodeGenerator
                     }
 
                 }
-                bool istrue = false;
+                bool isKey = false;
 
-                foreach (DataRow dr in tdt.Rows)
+                foreach (DataRow dr in columns.Rows)
                 {
-                    istrue = false;
+                    isKey = false;
                     foreach (DataRow pkr in pk.Rows)
                     {
                         if (dr["ColumnName"].ToString().ToLower() == pkr["Column_Name"].ToString().ToLower())
                         {
-                            istrue = true;
+                            isKey = true;
                             break;
 
                         }
                     }
-                    if (istrue)
+                    if (isKey)
                     { continue; }
                     switch (dr["ColumnType"].ToString().ToLower())
                     {

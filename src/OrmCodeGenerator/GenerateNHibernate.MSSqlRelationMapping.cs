@@ -13,31 +13,31 @@ namespace OrmCodeGenerator
             for (int i = 0; i < TablesAL.Count; i++)
             {
                 string TableName = TablesAL[i].ToString();
-                StreamWriter DaoInterface;
+                StreamWriter xmlFile;
                 // Get Table Structure
                 DataTable tblSchema;
                 if (AppCode)
                 {
-                     DaoInterface = new StreamWriter(OutPutFolderPath + "\\App_Code\\HBMXML\\" + ClassNamePrefixion + TableName + ".hbm.xml");
+                     xmlFile = new StreamWriter(OutPutFolderPath + "\\App_Code\\HBMXML\\" + ClassNamePrefixion + TableName + ".hbm.xml");
                 }
                 else
                 {
-                    DaoInterface = new StreamWriter(OutPutFolderPath + "\\HBMXML\\" + ClassNamePrefixion + TableName + ".hbm.xml");
+                    xmlFile = new StreamWriter(OutPutFolderPath + "\\HBMXML\\" + ClassNamePrefixion + TableName + ".hbm.xml");
                 }
                 tblSchema = null;
-                DaoInterface.WriteLine ("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
+                xmlFile.WriteLine ("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
                 if (LazyInitializing)
                 {
-                    DaoInterface.WriteLine("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"true\">");
+                    xmlFile.WriteLine("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"true\">");
                 }
                 else
                 {
-                    DaoInterface.WriteLine("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"false\">");
+                    xmlFile.WriteLine("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"false\">");
                 }
                 string strDyanmicUpdate = "";
                 if (DynamicUpdate)
                 { strDyanmicUpdate = "dynamic-update=\"true\""; }
-                DaoInterface.WriteLine("<class name=\""+(NameSpace != "" ? NameSpace + "." : "")+this.ClassNamePrefixion+TableName+", "+this.AssemblyName+"\" table=\""+TableName+"\" "+strDyanmicUpdate+">");
+                xmlFile.WriteLine("<class name=\""+(NameSpace != "" ? NameSpace + "." : "")+this.ClassNamePrefixion+TableName+", "+this.AssemblyName+"\" table=\""+TableName+"\" "+strDyanmicUpdate+">");
                  tblSchema = DataMarket.GetColumnsForTable(TableName);
                 DataTable tblSchemaPK = DataMarket.GetTablePK(TableName);
                 #region 写属性
@@ -63,9 +63,9 @@ namespace OrmCodeGenerator
                                 }
                             }
                         }
-                        DaoInterface.WriteLine("<id name=\""+tblSchemaPK.Rows[0]["Column_Name"].ToString()+"\" column=\""+ tblSchemaPK.Rows[0]["Column_Name"].ToString() +"\" type=\"" + idType + "\"  length=\"" + idLength + "\"" + (idGenerator == "native" ? " unsaved-value=\"0\"" : "") + ">");
-                        DaoInterface.WriteLine("   <generator class=\"" + idGenerator + "\" />");
-                        DaoInterface.WriteLine("</id>");
+                        xmlFile.WriteLine("<id name=\""+tblSchemaPK.Rows[0]["Column_Name"].ToString()+"\" column=\""+ tblSchemaPK.Rows[0]["Column_Name"].ToString() +"\" type=\"" + idType + "\"  length=\"" + idLength + "\"" + (idGenerator == "native" ? " unsaved-value=\"0\"" : "") + ">");
+                        xmlFile.WriteLine("   <generator class=\"" + idGenerator + "\" />");
+                        xmlFile.WriteLine("</id>");
                     }
                     else if (tblSchemaPK.Rows.Count > 1)
                     {
@@ -74,7 +74,7 @@ namespace OrmCodeGenerator
                         {
                             if (nPK == 0)
                             {
-                                DaoInterface.WriteLine("<composite-id>");
+                                xmlFile.WriteLine("<composite-id>");
                             }
                             // Every key column is a key-property, typed by its own column's row.
                             foreach (DataRow drColumn in tblSchema.Rows)
@@ -86,95 +86,95 @@ namespace OrmCodeGenerator
                                     {
 
                                         case "int":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "tinyint":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "smallint":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int32\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
 
                                         case "bigint":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int64\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Int64\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "char":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "varchar":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "nchar":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "nvarchar":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" length=\"" + drColumn["length"].ToString() + "\" />");
                                             break;
                                         case "datetime":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
                                             break;
                                         case "smalldatetime":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"DateTime\" />");
 
                                             break;
                                         case "money":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
 
                                             break;
                                         case "decimal":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
 
                                             break;
                                         case "smallmoney":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
 
                                             break;
                                         case "bit":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Boolean\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Boolean\" />");
 
                                             break;
                                         case "uniqueidentifier":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Guid\" length=\"30\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Guid\" length=\"30\" />");
 
                                             break;
                                         case "text":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" />");
 
                                             break;
                                         case "ntext":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"String\" />");
 
                                             break;
                                         case "numeric":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Decimal\" />");
 
                                             break;
                                         case "binary":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         case "float":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Double\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Double\" />");
 
                                             break;
                                         case "image":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         case "real":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Single\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Single\" />");
 
                                             break;
                                         case "sql_variant":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Object\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Object\" />");
 
                                             break;
                                         case "timestamp":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         case "varbinary":
-                                            DaoInterface.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
+                                            xmlFile.WriteLine("<key-property name=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" column=\"" + tblSchemaPK.Rows[nPK]["Column_Name"].ToString() + "\" type=\"Byte[]\" />");
 
                                             break;
                                         default:
@@ -183,7 +183,7 @@ namespace OrmCodeGenerator
                                 }
                             }
                         }
-                        DaoInterface.WriteLine("</composite-id>");
+                        xmlFile.WriteLine("</composite-id>");
                         #endregion
 
                     }
@@ -229,104 +229,104 @@ namespace OrmCodeGenerator
                         switch (drrow["ColumnType"].ToString().ToLower())
                         {
                             case "int":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
                             case "tinyint":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
                             case "smallint":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int32\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
 
                             case "bigint":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int64\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Int64\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
                             case "char":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
                             case "varchar":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
                             case "nchar":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
                             case "nvarchar":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" length=\"" + drrow["length"].ToString() + "\" />");
 
                                 break;
                             case "datetime":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"DateTime\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"DateTime\" />");
 
                                 break;
                             case "smalldatetime":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"DateTime\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"DateTime\" />");
 
                                 break;
                             case "money":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
 
                                 break;
                             case "decimal":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
 
                                 break;
                             case "smallmoney":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
 
                                 break;
                             case "bit":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Boolean\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Boolean\" />");
 
                                 break;
                             case "uniqueidentifier":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Guid\" length=\"30\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Guid\" length=\"30\" />");
 
                                 break;
                             case "text":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" />");
 
                                 break;
                             case "ntext":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"String\" />");
 
                                 break;
                             case "numeric":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Decimal\" />");
 
                                 break;
                             case "binary":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             case "float":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Double\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Double\" />");
 
                                 break;
                             case "image":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             case "real":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Single\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Single\" />");
 
                                 break;
                             case "sql_variant":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Object\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Object\" />");
 
                                 break;
                             case "timestamp":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             case "varbinary":
-                                DaoInterface.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
+                                xmlFile.WriteLine("<property name=\"" + drrow["ColumnName"].ToString() + "\" column=\"" + drrow["ColumnName"].ToString() + "\" type=\"Byte[]\" />");
 
                                 break;
                             default:
@@ -346,30 +346,30 @@ namespace OrmCodeGenerator
                         if (drrow["ColumnName"].ToString().ToLower() == drrowpk["Column_Name"].ToString().ToLower())
                             strReadOnly = " insert=\"false\" update=\"false\"";
                     }
-                    DaoInterface.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\"" + strReadOnly + ">");
-                    DaoInterface.WriteLine("<column name=\"" + drrow["ColumnName"].ToString() + "\" length=\"30\" /> ");
-                    DaoInterface.WriteLine("</many-to-one>");
+                    xmlFile.WriteLine("<many-to-one name=\"" + drrow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion +drrow["ParentTableName"].ToString() + ", " + this.AssemblyName + "\"" + strReadOnly + ">");
+                    xmlFile.WriteLine("<column name=\"" + drrow["ColumnName"].ToString() + "\" length=\"30\" /> ");
+                    xmlFile.WriteLine("</many-to-one>");
 
                 }
-                foreach (DataRow drrow in DataMarket.TableDataSet.Tables[2].Rows)
+                foreach (DataRow drrow in DataMarket.GetTableFK().Rows)
                 {
                     if (TableName.ToLower() == drrow["ParentTableName"].ToString().ToLower())
                     {
-                        DaoInterface.WriteLine("<bag name=\"" + drrow["TableName"].ToString() + "\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">");
-                        DaoInterface.WriteLine("<key column=\"" + drrow["ColumnName"].ToString() + "\" />");
-                        DaoInterface.WriteLine("<one-to-many class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + drrow["TableName"].ToString() + ", " + this.AssemblyName + "\" /> ");
-                        DaoInterface.WriteLine("</bag>");
+                        xmlFile.WriteLine("<bag name=\"" + drrow["TableName"].ToString() + "\" inverse=\"true\" lazy=\"true\" cascade=\"all-delete-orphan\">");
+                        xmlFile.WriteLine("<key column=\"" + drrow["ColumnName"].ToString() + "\" />");
+                        xmlFile.WriteLine("<one-to-many class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + drrow["TableName"].ToString() + ", " + this.AssemblyName + "\" /> ");
+                        xmlFile.WriteLine("</bag>");
                     }
                 }
                 #endregion
-                DaoInterface.WriteLine("</class>");
-                DaoInterface.WriteLine("");
-                DaoInterface.WriteLine("</hibernate-mapping>");
+                xmlFile.WriteLine("</class>");
+                xmlFile.WriteLine("");
+                xmlFile.WriteLine("</hibernate-mapping>");
 
 
-                DaoInterface.Flush();
-                DaoInterface.Close();
-                DaoInterface.Dispose();
+                xmlFile.Flush();
+                xmlFile.Close();
+                xmlFile.Dispose();
 
 
 

@@ -112,30 +112,30 @@ namespace OrmCodeGenerator
 
                 //Find ParentTable
                 DataTable dtTableFK = DataMarket.GetTableFK(TableName);
-                Boolean find1 = false;
+                Boolean isFK = false;
 
-                int val_PK = 0;
+                int columnIndex = 0;
                 DataRow drClass;
-                for (val_PK = 0; val_PK < dtClass.Rows.Count; val_PK++)
+                for (columnIndex = 0; columnIndex < dtClass.Rows.Count; columnIndex++)
                 {
-                    drClass = dtClass.Rows[val_PK];
+                    drClass = dtClass.Rows[columnIndex];
                     // A foreign-key column is held as its parent's object, as in the members below.
-                    find1 = false;
-                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    isFK = false;
+                    foreach (DataRow drFK in dtTableFK.Rows)
                     {
-                        if (drClass["ColumnName"].ToString().ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        if (drClass["ColumnName"].ToString().ToLower() == drFK["ColumnName"].ToString().ToLower())
                         {
-                            find1 = true;
-                            sbColValues.Append("ByVal " + drT3["ParentTableName"].ToString() + " As " + ClassNamePrefixion + drT3["ParentTableName"].ToString() + (val_PK < dtClass.Rows.Count - 1 ? "," : ""));
+                            isFK = true;
+                            sbColValues.Append("ByVal " + drFK["ParentTableName"].ToString() + " As " + ClassNamePrefixion + drFK["ParentTableName"].ToString() + (columnIndex < dtClass.Rows.Count - 1 ? "," : ""));
                             break;
                         }
                     }
-                    if (find1)
+                    if (isFK)
                         continue;
                     switch (drClass["ColumnType"].ToString().ToLower())
                     {
                         case ("int"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer,");
                             }
@@ -145,7 +145,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("bigint"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Long,");
                             }
@@ -156,7 +156,7 @@ namespace OrmCodeGenerator
                             break;
                         case ("tinyint"):
                         case ("smallint"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Integer,");
                             }
@@ -166,7 +166,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("smallmoney"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
                             }
@@ -176,7 +176,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("money"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
                             }
@@ -186,7 +186,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("numeric"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
                             }
@@ -196,7 +196,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("decimal"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Decimal,");
                             }
@@ -206,7 +206,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("float"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Double,");
                             }
@@ -216,7 +216,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("real"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Single,");
                             }
@@ -226,7 +226,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("smalldatetime"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date,");
                             }
@@ -236,7 +236,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("datetime"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Date,");
                             }
@@ -246,7 +246,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("timestamp"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
                             }
@@ -256,7 +256,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("char"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
                             }
@@ -266,7 +266,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("text"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
                             }
@@ -276,7 +276,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("varchar"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
                             }
@@ -286,7 +286,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("nchar"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
                             }
@@ -296,7 +296,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("ntext"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
                             }
@@ -306,7 +306,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("nvarchar"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As String,");
                             }
@@ -316,7 +316,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("binary"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
                             }
@@ -326,7 +326,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("varbinary"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
                             }
@@ -336,7 +336,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("image"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Byte(),");
                             }
@@ -346,7 +346,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("bit"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Boolean,");
                             }
@@ -356,7 +356,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("variant"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Object,");
                             }
@@ -366,7 +366,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         case ("uniqueidentifier"):
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Guid,");
                             }
@@ -376,7 +376,7 @@ namespace OrmCodeGenerator
                             }
                             break;
                         default:
-                            if (val_PK < dtClass.Rows.Count - 1)
+                            if (columnIndex < dtClass.Rows.Count - 1)
                             {
                                 sbColValues.Append("ByVal " + drClass["ColumnName"].ToString() + " As Object,");
                             }
@@ -393,14 +393,14 @@ namespace OrmCodeGenerator
                 t_sw.WriteLine("");
 
                 //set all default value
-                foreach (DataRow drT2 in dtClass.Rows)
+                foreach (DataRow drColumn in dtClass.Rows)
                 {
-                    string member = drT2["ColumnName"].ToString();
-                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    string member = drColumn["ColumnName"].ToString();
+                    foreach (DataRow drFK in dtTableFK.Rows)
                     {
-                        if (member.ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        if (member.ToLower() == drFK["ColumnName"].ToString().ToLower())
                         {
-                            member = drT3["ParentTableName"].ToString();
+                            member = drFK["ParentTableName"].ToString();
                             break;
                         }
                     }
@@ -417,107 +417,107 @@ namespace OrmCodeGenerator
                 //生成成员
                 t_sw.WriteLine("      #Region \"成员\"");
                 //关联表
-                foreach (DataRow drT3 in DataMarket.GetTableFK().Rows)
+                foreach (DataRow drFK in DataMarket.GetTableFK().Rows)
                 {
-                    if (TableName.ToLower() == drT3["ParentTableName"].ToString().ToLower())
+                    if (TableName.ToLower() == drFK["ParentTableName"].ToString().ToLower())
                     {
-                        t_sw.WriteLine("      protected " + MemberVariablePrefixion + drT3["TableName"].ToString() + " As IList");
+                        t_sw.WriteLine("      protected " + MemberVariablePrefixion + drFK["TableName"].ToString() + " As IList");
                     }
                 }
 
                 //本表
-                foreach (DataRow drT2 in dtClass.Rows)
+                foreach (DataRow drColumn in dtClass.Rows)
                 {
-                    find1 = false;
-                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    isFK = false;
+                    foreach (DataRow drFK in dtTableFK.Rows)
                     {
-                        if (drT2["ColumnName"].ToString().ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        if (drColumn["ColumnName"].ToString().ToLower() == drFK["ColumnName"].ToString().ToLower())
                         {
-                            find1 = true;
-                            t_sw.WriteLine("      protected " + MemberVariablePrefixion + drT3["ParentTableName"].ToString() + " As " + ClassNamePrefixion + drT3["ParentTableName"].ToString());
+                            isFK = true;
+                            t_sw.WriteLine("      protected " + MemberVariablePrefixion + drFK["ParentTableName"].ToString() + " As " + ClassNamePrefixion + drFK["ParentTableName"].ToString());
                             break;
                         }
                     }
 
-                    if (find1 == false)
+                    if (isFK == false)
                     {
-                        switch (drT2["ColumnType"].ToString().ToLower())
+                        switch (drColumn["ColumnType"].ToString().ToLower())
                         {
                             case ("int"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Integer");
                                 break;
                             case ("bigint"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Long");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Long");
                                 break;
                             case ("tinyint"):
                             case ("smallint"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Integer");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Integer");
                                 break;
                             case ("smallmoney"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Decimal");
                                 break;
                             case ("money"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Decimal");
                                 break;
                             case ("numeric"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Decimal");
                                 break;
                             case ("decimal"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Decimal");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Decimal");
                                 break;
                             case ("float"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Double");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Double");
                                 break;
                             case ("real"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Single");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Single");
                                 break;
                             case ("smalldatetime"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Date");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Date");
                                 break;
                             case ("datetime"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Date");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Date");
                                 break;
                             case ("timestamp"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Byte ()");
                                 break;
                             case ("char"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As String");
                                 break;
                             case ("text"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As String");
                                 break;
                             case ("varchar"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As String");
                                 break;
                             case ("nchar"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As String");
                                 break;
                             case ("ntext"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As String");
                                 break;
                             case ("nvarchar"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As String");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As String");
                                 break;
                             case ("binary"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Byte ()");
                                 break;
                             case ("varbinary"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Byte ()");
                                 break;
                             case ("image"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Byte ()");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Byte ()");
                                 break;
                             case ("bit"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Boolean");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Boolean");
                                 break;
                             case ("variant"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Object");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Object");
                                 break;
                             case ("uniqueidentifier"):
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Guid");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Guid");
                                 break;
                             default:
-                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " As Object");
+                                t_sw.WriteLine("      private " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " As Object");
                                 break;
                         }
                     }
@@ -544,20 +544,20 @@ namespace OrmCodeGenerator
                     strOverridable = " ";
                 }
 
-                foreach (DataRow drT2 in dtClass.Rows)
+                foreach (DataRow drColumn in dtClass.Rows)
                 {
-                    find1 = false;
-                    foreach (DataRow drT3 in dtTableFK.Rows)
+                    isFK = false;
+                    foreach (DataRow drFK in dtTableFK.Rows)
                     {
-                        if (drT2["ColumnName"].ToString().ToLower() == drT3["ColumnName"].ToString().ToLower())
+                        if (drColumn["ColumnName"].ToString().ToLower() == drFK["ColumnName"].ToString().ToLower())
                         {
-                            find1 = true;
-                            t_sw.WriteLine("      public " + strOverridable + " Property " + drT3["ParentTableName"].ToString() + "() As " + ClassNamePrefixion + drT3["ParentTableName"].ToString());
+                            isFK = true;
+                            t_sw.WriteLine("      public " + strOverridable + " Property " + drFK["ParentTableName"].ToString() + "() As " + ClassNamePrefixion + drFK["ParentTableName"].ToString());
                             t_sw.WriteLine("         Get");
-                            t_sw.WriteLine("                return " + MemberVariablePrefixion + drT3["ParentTableName"].ToString());
+                            t_sw.WriteLine("                return " + MemberVariablePrefixion + drFK["ParentTableName"].ToString());
                             t_sw.WriteLine("         End Get");
-                            t_sw.WriteLine("         Set(ByVal value As " + ClassNamePrefixion + drT3["ParentTableName"].ToString() + ")");
-                            t_sw.WriteLine("                " + MemberVariablePrefixion + drT3["ParentTableName"].ToString() + " = value ");
+                            t_sw.WriteLine("         Set(ByVal value As " + ClassNamePrefixion + drFK["ParentTableName"].ToString() + ")");
+                            t_sw.WriteLine("                " + MemberVariablePrefixion + drFK["ParentTableName"].ToString() + " = value ");
                             t_sw.WriteLine("         End Set");
                             t_sw.WriteLine("      End Property");
                             t_sw.WriteLine("");
@@ -565,120 +565,120 @@ namespace OrmCodeGenerator
                         }
                     }
 
-                    if (find1 == false)
+                    if (isFK == false)
                     {
                         //存放类型
                         string cst_type = string.Empty;
 
-                        switch (drT2["ColumnType"].ToString().ToLower())
+                        switch (drColumn["ColumnType"].ToString().ToLower())
                         {
                             case ("int"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Integer");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Integer");
                                 cst_type = "Integer";
                                 break;
                             case ("bigint"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Long");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Long");
                                 cst_type = "Long";
                                 break;
                             case ("tinyint"):
                             case ("smallint"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Integer");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Integer");
                                 cst_type = "Integer";
                                 break;
                             case ("smallmoney"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Decimal");
                                 cst_type = "Decimal";
                                 break;
                             case ("money"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Decimal");
                                 cst_type = "Decimal";
                                 break;
                             case ("numeric"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Decimal");
                                 cst_type = "Decimal";
                                 break;
                             case ("decimal"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Decimal");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Decimal");
                                 cst_type = "Decimal";
                                 break;
                             case ("float"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Double");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Double");
                                 cst_type = "Double";
                                 break;
                             case ("real"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Single");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Single");
                                 cst_type = "Single";
                                 break;
                             case ("smalldatetime"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Date");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Date");
                                 cst_type = "Date";
                                 break;
                             case ("datetime"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Date");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Date");
                                 cst_type = "Date";
                                 break;
                             case ("timestamp"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Byte ()");
                                 cst_type = "Byte ()";
                                 break;
                             case ("char"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As String");
                                 cst_type = "String";
                                 break;
                             case ("text"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As String");
                                 cst_type = "String";
                                 break;
                             case ("varchar"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As String");
                                 cst_type = "String";
                                 break;
                             case ("nchar"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As String");
                                 cst_type = "String";
                                 break;
                             case ("ntext"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As String");
                                 cst_type = "String";
                                 break;
                             case ("nvarchar"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As String");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As String");
                                 cst_type = "String";
                                 break;
                             case ("binary"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Byte ()");
                                 cst_type = "Byte ()";
                                 break;
                             case ("varbinary"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Byte ()");
                                 cst_type = "Byte ()";
                                 break;
                             case ("image"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Byte ()");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Byte ()");
                                 cst_type = "Byte ()";
                                 break;
                             case ("bit"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Boolean");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Boolean");
                                 cst_type = "Boolean";
                                 break;
                             case ("variant"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Object");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Object");
                                 cst_type = "Object";
                                 break;
                             case ("uniqueidentifier"):
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Guid");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Guid");
                                 cst_type = "Guid";
                                 break;
                             default:
-                                t_sw.WriteLine("      public " + strOverridable + " Property " + drT2["ColumnName"].ToString() + "() As Object");
+                                t_sw.WriteLine("      public " + strOverridable + " Property " + drColumn["ColumnName"].ToString() + "() As Object");
                                 cst_type = "Object";
                                 break;
                         }
                         t_sw.WriteLine("        Get");
-                        t_sw.WriteLine("            return " + MemberVariablePrefixion + drT2["ColumnName"].ToString());
+                        t_sw.WriteLine("            return " + MemberVariablePrefixion + drColumn["ColumnName"].ToString());
                         t_sw.WriteLine("        End Get");
                         t_sw.WriteLine("        Set(ByVal value As " + cst_type + ")");
-                        t_sw.WriteLine("            " + MemberVariablePrefixion + drT2["ColumnName"].ToString() + " = value ");
+                        t_sw.WriteLine("            " + MemberVariablePrefixion + drColumn["ColumnName"].ToString() + " = value ");
                         t_sw.WriteLine("        End Set");
                         t_sw.WriteLine("      End Property");
                         t_sw.WriteLine("");
@@ -687,16 +687,16 @@ namespace OrmCodeGenerator
                 }
 
                 //生成关联映射
-                foreach (DataRow drT3 in DataMarket.GetTableFK().Rows)
+                foreach (DataRow drFK in DataMarket.GetTableFK().Rows)
                 {
-                    if (TableName.ToLower() == drT3["ParentTableName"].ToString().ToLower())
+                    if (TableName.ToLower() == drFK["ParentTableName"].ToString().ToLower())
                     {
-                        t_sw.WriteLine("      public Property " + drT3["TableName"].ToString() + "() As IList");
+                        t_sw.WriteLine("      public Property " + drFK["TableName"].ToString() + "() As IList");
                         t_sw.WriteLine("         Get");
-                        t_sw.WriteLine("                return " + MemberVariablePrefixion + drT3["TableName"].ToString());
+                        t_sw.WriteLine("                return " + MemberVariablePrefixion + drFK["TableName"].ToString());
                         t_sw.WriteLine("         End Get");
                         t_sw.WriteLine("         Set(ByVal value As IList)");
-                        t_sw.WriteLine("                " + MemberVariablePrefixion + drT3["TableName"].ToString() + " = value ");
+                        t_sw.WriteLine("                " + MemberVariablePrefixion + drFK["TableName"].ToString() + " = value ");
                         t_sw.WriteLine("         End Set");
                         t_sw.WriteLine("      End Property");
                         t_sw.WriteLine("");

@@ -9,8 +9,8 @@ namespace OrmCodeGenerator
     public partial class GenerateNHibernate : GenerateBase
     {
 
-        #region CSharp  MSqlRelationOracle
-        private void CSharp_MSqlRelationOracle()
+        #region CSharp OracleRelation
+        private void CSharp_OracleRelation()
         {
 
             updateUi("Persistent classes generating begin", 15);
@@ -68,7 +68,7 @@ namespace OrmCodeGenerator
                 sw.WriteLine("");
 
                 //生成与表字段相同(大小写不敏感)的外键集合
-                DataTable dt_s = DataMarket.GetTableFKOracle(tableName);
+                DataTable fkTable = DataMarket.GetTableFKOracle(tableName);
                 bool flag = false;
                 StringBuilder sb = new StringBuilder();
                 sb.Append("      public " + ClassNamePrefixion + tableName + "(");
@@ -77,12 +77,12 @@ namespace OrmCodeGenerator
                 {
                     indexi++;
                     flag = false;
-                    foreach (DataRow r_s in dt_s.Rows)
+                    foreach (DataRow fkRow in fkTable.Rows)
                     {
-                        if (row["ColumnName"].ToString().ToLower() == r_s["ColumnName"].ToString().ToLower())
+                        if (row["ColumnName"].ToString().ToLower() == fkRow["ColumnName"].ToString().ToLower())
                         {
                             flag = true;
-                            if (indexi >= dt.Rows.Count) { sb.Append(ClassNamePrefixion + r_s["ParentTableName"] + " " + r_s["ParentTableName"]); break; } sb.Append(ClassNamePrefixion + r_s["ParentTableName"] + " " + r_s["ParentTableName"] + ","); break;
+                            if (indexi >= dt.Rows.Count) { sb.Append(ClassNamePrefixion + fkRow["ParentTableName"] + " " + fkRow["ParentTableName"]); break; } sb.Append(ClassNamePrefixion + fkRow["ParentTableName"] + " " + fkRow["ParentTableName"] + ","); break;
                         }
                     }
                     if (flag)
@@ -175,12 +175,12 @@ namespace OrmCodeGenerator
                 foreach (DataRow row in dt.Rows)
                 {
                     flag = false;
-                    foreach (DataRow r_s in dt_s.Rows)
+                    foreach (DataRow fkRow in fkTable.Rows)
                     {
-                        if (row["ColumnName"].ToString().ToLower() == r_s["ColumnName"].ToString().ToLower())
+                        if (row["ColumnName"].ToString().ToLower() == fkRow["ColumnName"].ToString().ToLower())
                         {
                             flag = true;
-                            sw.WriteLine("         this." + MemberVariablePrefixion + r_s["ParentTableName"] + "=" + r_s["ParentTableName"] + ";"); break;
+                            sw.WriteLine("         this." + MemberVariablePrefixion + fkRow["ParentTableName"] + "=" + fkRow["ParentTableName"] + ";"); break;
                         }
                     }
                     if (!flag)
@@ -208,12 +208,12 @@ namespace OrmCodeGenerator
                 foreach (DataRow row in dt.Rows)
                 {
                     flag = false;
-                    foreach (DataRow r_s in dt_s.Rows)
+                    foreach (DataRow fkRow in fkTable.Rows)
                     {
-                        if (row["ColumnName"].ToString().ToLower() == r_s["ColumnName"].ToString().ToLower())
+                        if (row["ColumnName"].ToString().ToLower() == fkRow["ColumnName"].ToString().ToLower())
                         {
                             flag = true;
-                            sw.WriteLine("      protected " + ClassNamePrefixion + r_s["ParentTableName"] + " " + MemberVariablePrefixion + r_s["ParentTableName"] + ";"); break;
+                            sw.WriteLine("      protected " + ClassNamePrefixion + fkRow["ParentTableName"] + " " + MemberVariablePrefixion + fkRow["ParentTableName"] + ";"); break;
                         }
                     }
                     if (!flag)
@@ -318,15 +318,15 @@ namespace OrmCodeGenerator
                 foreach (DataRow row in dt.Rows)
                 {
                     flag = false;
-                    foreach (DataRow r_s in dt_s.Rows)
+                    foreach (DataRow fkRow in fkTable.Rows)
                     {
-                        if (row["ColumnName"].ToString().ToLower() == r_s["ColumnName"].ToString().ToLower())
+                        if (row["ColumnName"].ToString().ToLower() == fkRow["ColumnName"].ToString().ToLower())
                         {
                             flag = true;
-                            sw.WriteLine("      public " + isLazyProperty + ClassNamePrefixion + r_s["ParentTableName"] + " " + r_s["ParentTableName"]);
+                            sw.WriteLine("      public " + isLazyProperty + ClassNamePrefixion + fkRow["ParentTableName"] + " " + fkRow["ParentTableName"]);
                             sw.WriteLine("      {");
-                            sw.WriteLine("         get {  return " + MemberVariablePrefixion + r_s["ParentTableName"].ToString() + "; }");
-                            sw.WriteLine("         set {  " + MemberVariablePrefixion + r_s["ParentTableName"].ToString() + " = value; }");
+                            sw.WriteLine("         get {  return " + MemberVariablePrefixion + fkRow["ParentTableName"].ToString() + "; }");
+                            sw.WriteLine("         set {  " + MemberVariablePrefixion + fkRow["ParentTableName"].ToString() + " = value; }");
                             sw.WriteLine("      }");
                             sw.WriteLine("");
                             break;

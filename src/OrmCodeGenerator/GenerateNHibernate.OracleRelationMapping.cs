@@ -11,9 +11,9 @@ namespace OrmCodeGenerator
         public void GenerateXMLforOracleRelation()
         {
             updateUi("XML Mapping files writing ", 62);
-            for (int Table = 0; Table < TablesAL.Count; Table++)
+            for (int tableIndex = 0; tableIndex < TablesAL.Count; tableIndex++)
             {
-                string tableName = TablesAL[Table].ToString();
+                string tableName = TablesAL[tableIndex].ToString();
                 //Create XML File
                 StreamWriter xmlFile;
                 if (AppCode)
@@ -337,22 +337,22 @@ namespace OrmCodeGenerator
                     }
                     #endregion
                 }
-                foreach (DataRow PKDataRow in FKDataTable.Rows)
+                foreach (DataRow fkDataRow in FKDataTable.Rows)
                 {
                     // A key column is written through the id, so its many-to-one only reads it.
                     string readOnly = "";
                     foreach (DataRow pkRow in PrimaryKeys.Rows)
                     {
-                        if (PKDataRow["ColumnName"].ToString().ToLower() == pkRow["Column_Name"].ToString().ToLower())
+                        if (fkDataRow["ColumnName"].ToString().ToLower() == pkRow["Column_Name"].ToString().ToLower())
                             readOnly = " insert=\"false\" update=\"false\"";
                     }
-                    xmlFile.WriteLine("<many-to-one name=\"" + PKDataRow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + PKDataRow["ParentTableName"].ToString() + ", " + AssemblyName + "\"" + readOnly + ">");
-                    xmlFile.WriteLine("<column name=\"" + PKDataRow["ColumnName"].ToString() + "\" length=\"30\" /> ");
+                    xmlFile.WriteLine("<many-to-one name=\"" + fkDataRow["ParentTableName"].ToString() + "\" class=\"" + (NameSpace != "" ? NameSpace + "." : "") + ClassNamePrefixion + fkDataRow["ParentTableName"].ToString() + ", " + AssemblyName + "\"" + readOnly + ">");
+                    xmlFile.WriteLine("<column name=\"" + fkDataRow["ColumnName"].ToString() + "\" length=\"30\" /> ");
                     xmlFile.WriteLine("</many-to-one>");
                 }
                 //Generating Bag class members 
-                DataTable PARAllColumnsDataTable = DataMarket.GetAllTableFKOracle(UID.ToUpper());
-                foreach (DataRow dr in PARAllColumnsDataTable.Rows)
+                DataTable allFKDataTable = DataMarket.GetAllTableFKOracle(UID.ToUpper());
+                foreach (DataRow dr in allFKDataTable.Rows)
                 {
                     if (tableName.ToLower() == dr["ParentTableName"].ToString().ToLower())
                     {

@@ -244,7 +244,7 @@ namespace OrmCodeGenerator
                 {
                     if (RalationMapping)
                     {
-                        CSharp_MSqlRelationOracle();
+                        CSharp_OracleRelation();
                         GenerateXMLforOracleRelation();
                     }
                     else
