@@ -1,6 +1,6 @@
-// The Oracle jobs, run as their caller runs them, through the Oracle stand-in
-// (stubs/System.Data.OracleClient) on PostgreSQL database orm_oracle_test, whose tables
-// tests/oracle-schema.sql makes anew before the tests.
+// The Oracle connection test, catalog reading and generation, run as their caller runs them,
+// through the Oracle stand-in (stubs/System.Data.OracleClient) on PostgreSQL database
+// orm_oracle_test, whose tables tests/oracle-schema.sql makes anew before the tests.
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,7 +1,7 @@
 /*
- * The SQL Server jobs, driven through the library as its caller drives them, against the SQL
- * Server stand-in (stubs/SqlServerStandIn) serving the PostgreSQL database orm_mssql_test, whose
- * schema tests/mssql-schema.sql (re)creates.
+ * The SQL Server connection test, catalog reading and generation, driven through the library as
+ * its caller drives them, against the SQL Server stand-in (stubs/SqlServerStandIn) serving the
+ * PostgreSQL database orm_mssql_test, whose schema tests/mssql-schema.sql (re)creates.
  */
 using System;
 using System.Data;
